@@ -9,7 +9,7 @@ using UnityEngine;
 public class HttpPost : MonoBehaviour{
 
     private static HttpPost instance;
-    private string ip = "http://203.0.113.10:8080/game/";
+    [SerializeField] private string ip = "http://203.0.113.10:8080/game/";
     private string gameName = "fengkuangtiaoyitiao";
     private string channel = "vivo";
 

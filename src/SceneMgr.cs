@@ -9,6 +9,15 @@ public enum E_SceneType
     Hall = 1,
     Loading = 3,
     BallTYT = 4,
+    JumpNew,
+    Game2048,
+    MineMenu,
+    Mine,
+    BallTQWZ,
+    KnifeHome,
+    Tower,
+    Snake,
+    PuzzleBall_SelectLevel,
 }
 
 public class SceneMgr : MonoBehaviour

@@ -181,7 +181,7 @@ namespace MiniGamesBall
 
         private void OnMainMenuBtnClick()
         {
-            SeldeNex.SceneMgr.Instance.LoadSceneAsync(SeldeNex.E_SceneType.Hall, true);
+            global::SceneMgr.Instance.LoadSceneAsync(global::E_SceneType.Hall, true);
         }
 
         private void OnReplayBtnClick()

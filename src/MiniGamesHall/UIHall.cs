@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using I2.Loc;
 using System.Collections.Generic;
 using MiniGames;
-using MiniGames.Well;
 namespace MiniGamesHall
 {
     public class UIHall : MonoBehaviour
@@ -221,7 +220,7 @@ namespace MiniGamesHall
                 case "snake":
                     // The snake game's static HasStartOneGame is reset before its scene loads,
                     // since static fields survive the scene change.
-                    MiniGames.Snake2.GameController.HasStartOneGame = false;
+                    MiniGames.Snake.GameMgrSnake.HasStartOneGame = false;
                    SceneMgr.Instance.LoadSceneAsync(E_SceneType.Snake);
                     break;
 

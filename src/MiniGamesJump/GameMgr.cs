@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using System;
-using Sdk;
 using Random = UnityEngine.Random;
 
 namespace MiniGamesJump

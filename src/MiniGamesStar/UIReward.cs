@@ -48,7 +48,7 @@ namespace MiniGamesStar
             MatchMgr.IsPauseMatch = true;
             _particle.Play(false);
             _labelScore.text = ModuleStar.Instance.Score.ToString();
-            _rewardStarNum = ModuleStar.GetRewardCoin(ModuleStar.Instance.Level);
+            _rewardStarNum = ModuleStar.GetRewardCoin(ModuleStar.Instance.Level, 1);
             _labelRewardStarNum.text = (_rewardStarNum).ToString();
         }
 

@@ -4,7 +4,6 @@
  * call goes through it. Sizes, positions and instance names are ignored, and native-banner,
  * full-banner and video-loading calls do nothing.
  */
-using Assets.Plugins.Admob.Interface;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

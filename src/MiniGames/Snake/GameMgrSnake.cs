@@ -100,6 +100,8 @@ namespace MiniGames.Snake
         private List<Item> _listGoUseing;       // 正在使用的方块/食物/墙
 
         public static GameMgrSnake Instance { get; private set; }
+        /// <summary> 是否已开始过一局（大厅进入时重置） </summary>
+        public static bool HasStartOneGame;
 
         private void Awake()
         {
@@ -145,6 +147,7 @@ namespace MiniGames.Snake
             if (_isFirstTouch && _isReady && Input.anyKey)
             {
                 _isFirstTouch = false;
+                HasStartOneGame = true;
                 _goTipLabel.gameObject.SetActive(false);
 
                 IsGameOver = false;

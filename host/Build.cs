@@ -1,0 +1,91 @@
+/*
+ * Small helpers the scene builders share: objects by path, components with inspector values,
+ * UI buttons and labels, and prefabs handed to the Resources stand-in.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Build
+    {
+        /// <summary>
+        /// Finds or creates the object at a slash path under parent (or a new root), returning the leaf.
+        /// </summary>
+        public static GameObject Go(string path, GameObject parent = null)
+        {
+            GameObject cur = parent;
+            foreach (string part in path.Split('/'))
+            {
+                Transform found = cur == null ? null : cur.transform.Find(part);
+                if (found != null)
+                {
+                    cur = found.gameObject;
+                    continue;
+                }
+                var go = new GameObject(part);
+                if (cur != null)
+                    go.transform.SetParent(cur.transform, false);
+                cur = go;
+            }
+            return cur;
+        }
+
+        /// <summary>
+        /// A root built inactive, so that its components wake only once their inspector values are
+        /// set, when Scene activates it.
+        /// </summary>
+        public static GameObject Root(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>
+        /// Activates the roots in order: each one's Awake and OnEnable run, as a scene load does.
+        /// </summary>
+        public static void Wake(params GameObject[] roots)
+        {
+            foreach (GameObject root in roots)
+                root.SetActive(true);
+        }
+
+        public static T Add<T>(GameObject go, params object[] fieldsAndValues) where T : Component
+        {
+            T comp = go.AddComponent<T>();
+            for (int i = 0; i + 1 < fieldsAndValues.Length; i += 2)
+                Inspector.Set(comp, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
+            return comp;
+        }
+
+        public static Button Button(GameObject parent, string path, string label = null)
+        {
+            GameObject go = Go(path, parent);
+            Button btn = go.AddComponent<Button>();
+            if (label != null)
+                Text(go, "Text", label);
+            return btn;
+        }
+
+        public static Text Text(GameObject parent, string path, string text = "")
+        {
+            GameObject go = Go(path, parent);
+            Text t = go.AddComponent<Text>();
+            t.text = text;
+            return t;
+        }
+
+        /// <summary>
+        /// Builds a prefab asset (no messages run in it) and, given a path, hands it to Resources.
+        /// </summary>
+        public static GameObject Prefab(string resourcePath, Func<GameObject> build)
+        {
+            GameObject asset = EngineLoop.BuildAsset(build);
+            if (resourcePath != null)
+                Resources.Add(resourcePath, asset);
+            return asset;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * The level data types PuzzleBall's level classes hold: the tile and hint prefabs' components, a
+ * tile's map entry and a hint path.
+ */
+using System;
+using UnityEngine;
+
+namespace MiniGames.PuzzleBall
+{
+    public class Tile : MonoBehaviour
+    {
+    }
+
+    public class TileHint : MonoBehaviour
+    {
+    }
+
+    [Serializable]
+    public class TileP
+    {
+    }
+
+    [Serializable]
+    public class Vector3Array
+    {
+        public Vector3[] array;
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine's ScriptableObject: a plain data asset.
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Games.Tests
+{
+    public class HallTests : GameTest
+    {
+        [Fact]
+        public void StartReachesHallWithLiveButtons()
+        {
+            App.Start();
+            App.Wait(2);
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Button star = GameObject.Find("UIHall/Scroll View/Viewport/Content/ButtonStar").GetComponent<Button>();
+            Assert.NotNull(star);
+            App.Click("UIHall/Scroll View/Viewport/Content/Button2048");
+            App.Wait(2);
+            Assert.Equal("Game2048", SceneManager.GetActiveScene().name);
+        }
+    }
+}
