@@ -35,6 +35,30 @@ namespace Host
             Step(2);
         }
 
+        /// <summary>
+        /// Starts the program, waits for the hall, then enters a game scene through SceneMgr, as a
+        /// hall button does.
+        /// </summary>
+        public static void StartGame(E_SceneType scene)
+        {
+            Start();
+            WaitForScene("Hall");
+            SceneMgr.Instance.LoadSceneAsync(scene);
+            WaitForScene(scene.ToString());
+        }
+
+        /// <summary>
+        /// Steps frames until the named scene is active (at most ten seconds of game time).
+        /// </summary>
+        public static void WaitForScene(string name)
+        {
+            for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != name; i++)
+                Step();
+            if (SceneManager.GetActiveScene().name != name)
+                throw new InvalidOperationException("scene " + name + " not reached, at " + SceneManager.GetActiveScene().name);
+            Step(2);
+        }
+
         public static void Step(int frames = 1)
         {
             for (int i = 0; i < frames && !QuitAsked; i++)

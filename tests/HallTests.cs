@@ -12,13 +12,11 @@ namespace Games.Tests
         public void StartReachesHallWithLiveButtons()
         {
             App.Start();
-            App.Wait(2);
-            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            App.WaitForScene("Hall");
             Button star = GameObject.Find("UIHall/Scroll View/Viewport/Content/ButtonStar").GetComponent<Button>();
             Assert.NotNull(star);
             App.Click("UIHall/Scroll View/Viewport/Content/Button2048");
-            App.Wait(2);
-            Assert.Equal("Game2048", SceneManager.GetActiveScene().name);
+            App.WaitForScene("Game2048");
         }
     }
 }
