@@ -30,6 +30,8 @@ namespace Host
         {
             EngineLoop.Reset();
             QuitAsked = false;
+            EngineLoop.QuitRequested -= OnQuit;
+            EngineLoop.QuitRequested += OnQuit;
             Scenes.Register();
             SceneManager.LoadScene(scene);
             Step(2);
@@ -84,15 +86,21 @@ namespace Host
         }
 
         /// <summary>
-        /// Clicks a UI Button by its object path, or a FairyGUI button as "window/child path".
+        /// Clicks a UI Button by its object path (not while it is not interactable; a Toggle flips, a
+        /// Dropdown picks its next option), a FairyGUI button as "window/child path", or an OnGUI
+        /// button as "gui:label".
         /// </summary>
         public static void Click(string path)
         {
             GameObject go = GameObject.Find(path);
-            if (go != null && go.GetComponent<Button>() != null)
-                go.GetComponent<Button>().onClick.Invoke();
+            if (path.StartsWith("gui:"))
+                GUI.Press(path.Substring(4));
+            else if (go != null && go.GetComponent<Button>() != null)
+                go.GetComponent<Button>().OnPointerClick(null);
             else if (go != null && go.GetComponent<Toggle>() != null)
                 go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
+            else if (go != null && go.GetComponent<Dropdown>() != null)
+                go.GetComponent<Dropdown>().value = (go.GetComponent<Dropdown>().value + 1) % go.GetComponent<Dropdown>().options.Count;
             else
             {
                 GObject obj = GRoot.FindByPath(path);

@@ -10,7 +10,6 @@ public class GameManager
     public static ObscuredInt Apple
     {
         get { return PlayerPrefs.GetInt("Knife_Apple", 0); }
-        set { PlayerPrefs.SetInt("Knife_Apple", value); }
     }
 }
 

@@ -112,6 +112,8 @@ public class GameMgr : MonoBehaviour
 
         var goEvent = GameObject.Instantiate<GameObject>(GoEventMgr);
         goEvent.AddComponent<EventMgr>();
+        // The sound manager is a node under the root, so events sent through EventMgr reach it.
+        EventMgr.Instance.AddEventNode(SoundMgr.Instance);
     }
 
 

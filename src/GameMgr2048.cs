@@ -115,7 +115,7 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
                 if (tilePositions[i, j] == -1)
                 {
                     randomIdx--;
-                    if (randomIdx <= 0)
+                    if (randomIdx < 0)
                     {
                         row = j;
                         col = i;
@@ -289,11 +289,11 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
             {
                 totalScore += go.GetComponent<TileBehavior>().tileAmount;
                 UpdateAchievements(go.GetComponent<TileBehavior>().tileAmount);
-                if (go.GetComponent<TileBehavior>().tileAmount >= 2048)
-                {
-                    stateMachine.ProcessTriggerEvent(GameManagerStateTran.WIN);
-                    return;
-                }
+            }
+            if (biggestScore >= 2048)
+            {
+                stateMachine.ProcessTriggerEvent(GameManagerStateTran.WIN);
+                return;
             }
 
             if (spawnedTiles.Count < totalCells)
@@ -340,7 +340,7 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
 
         if (!a.GetComponent<TileBehavior>().hasMerged)
         {
-            a.GetComponent<TileBehavior>().hasMerged = true;
+            b.GetComponent<TileBehavior>().hasMerged = true;
             b.GetComponent<TileBehavior>().UpgradeTile();
             //destory merged tile
             spawnedTiles.Remove(aid);

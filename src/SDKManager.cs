@@ -114,6 +114,7 @@ public class SDKManager : MonoBehaviour
         }
 
         InitAdmob();
+        analytics = new UMengSdk();
     }
 
     public bool IsSDK(E_AdType ad)

@@ -39,7 +39,7 @@ public class SceneMgr : MonoBehaviour
 
     public void LoadSceneAsync(E_SceneType sceneType, bool useScreenFader = true)
     {
-        SDKManager.Instance.ChangeScene(CurrentSceneType.ToString(), sceneType.ToString());
+        SDKManager.Instance.ChangeScene(sceneType.ToString(), CurrentSceneType.ToString());
         CurrentSceneType = sceneType;
         if (useScreenFader)
             ScreenFader.instance.GotoScene(sceneType);

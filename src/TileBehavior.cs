@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class TileBehavior : MonoBehaviour
 {
-    private const float MoveTime = 0.1f;
+    private const float MoveTime = 0.15f;
 
     public int currentCol;
     public int currentRow;

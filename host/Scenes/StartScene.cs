@@ -2,6 +2,7 @@
  * The "_Start" scene: GameMgr with its event prefab, the login canvas, the camera, the SDK manager
  * with its quit panel, and the version switch that enters the hall.
  */
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +11,11 @@ namespace Host
     public static class StartScene
     {
         public const string SceneName = "_Start";
+
+        /// <summary>
+        /// The SDKManager's adType: XiaoMi, or the network named by env GAMES_ADTYPE; tests set it.
+        /// </summary>
+        public static E_AdType AdType = (E_AdType)Enum.Parse(typeof(E_AdType), Environment.GetEnvironmentVariable("GAMES_ADTYPE") ?? "XiaoMi");
 
         public static void Load()
         {
@@ -22,7 +28,7 @@ namespace Host
             Build.Button(login, "Canvas/ButtonLogin", "Login");
             Build.Button(login, "Canvas/ButtonFaceBookLogin", "Facebook");
             GameObject sdk = Build.Root("SDKManager");
-            Build.Add<SDKManager>(sdk, "adType", E_AdType.XiaoMi, "QuitPanelPrefab", quitPanel);
+            Build.Add<SDKManager>(sdk, "adType", AdType, "QuitPanelPrefab", quitPanel);
             GameObject gameMgr = Build.Root("GameMgr");
             Build.Add<GameMgr>(gameMgr, "GoEventMgr", eventPrefab, "HallShowPopUpTimer", 0f);
             GameObject http = Build.Root("HttpPost");
@@ -32,7 +38,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The quit dialog: a background button, BG/Back, BG/Quit and the tip text BG/Text.
+        /// The quit dialog: a background button, BG/Back, BG/Quit and the tip text BG/Text; its
+        /// LoadShowAdmob shows an interstitial when it opens and loads the next when it closes.
         /// </summary>
         static GameObject QuitPanel()
         {
@@ -42,6 +49,7 @@ namespace Host
             Build.Button(root, "BG/Quit", "Quit");
             Build.Text(root, "BG/Text");
             root.AddComponent<QuitGamePanel>();
+            root.AddComponent<LoadShowAdmob>();
             return root;
         }
     }

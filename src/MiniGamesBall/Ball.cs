@@ -113,7 +113,7 @@ namespace MiniGamesBall
                 var dis = Vector3.Distance(mLastCheckPos, transform.position);
                 if (dis < 0.05f)
                 {
-                    rg.AddForce(new Vector2(Random.Range(-1, 1), 2f), ForceMode2D.Impulse);
+                    rg.AddForce(new Vector2(Random.Range(-1, 2), 2f), ForceMode2D.Impulse);
                 }
                 mLastCheckTime = Time.time;
                 mLastCheckPos = transform.position;

@@ -169,6 +169,7 @@ namespace MiniGamesJump
 		{
 			this.SoundToggle.isOn = !SeldeNex.SoundMgr.Sound;
 			
+			this.SoundToggle.onValueChanged.RemoveAllListeners();
 			this.SoundToggle.onValueChanged.AddListener(delegate(bool arg0) {
 				arg0 = !arg0;
 				SeldeNex.SoundMgr.Sound = arg0;

@@ -38,7 +38,7 @@ namespace MiniGamesJump
 
             _hasPlayChangeMode = true;
 
-            if (_sequenceTweeen == null)
+            if (_sequenceTweeen == null || !_sequenceTweeen.IsActive())
             {
                 _sequenceTweeen = DOTween.Sequence().SetAutoKill(false)
                     .Append(_transMiddle.DOScaleY(1.3f, 0.4f).SetEase(Ease.Linear))

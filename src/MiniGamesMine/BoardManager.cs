@@ -59,8 +59,8 @@ namespace MiniGamesMine
     		// set camq additional limits
     		RBCameraPinchZoom cam =  Camera.main.GetComponent<RBCameraPinchZoom>();
     		// The limits stay five units inside each half of the board: with cols = 20 and rows =
-    		// 10, min is (-5, 0, -100) and max is (5, 0, 100).
-    		cam.minLimit = new Vector3(-cols / 2.0f + 5.0f,  -rows / 2 + 5.0f, -100.0f);
+    		// 10, min is (-5, 0, -100) and max is (5, 0, 100); a side under ten keeps the camera centred.
+    		cam.minLimit = new Vector3(Mathf.Min(-cols / 2.0f + 5.0f, 0.0f), Mathf.Min(-rows / 2 + 5.0f, 0.0f), -100.0f);
             cam.maxLimit = - Camera.main.GetComponent<RBCameraPinchZoom>().minLimit;
             // Refresh clamps the camera inside the new limits right away.
             cam.Refresh();

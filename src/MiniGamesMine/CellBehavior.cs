@@ -113,10 +113,9 @@ namespace MiniGamesMine
 
    	public void Explode()
     	{
-    		// BOMB is sent first; GameManager's BOMB transition carries OnGameOverIn, which sets
-    		// off every mined cell through ExplodeAllBombs.
+    		// GameManager's BOMB transition carries OnGameOverIn, which sets off every mined cell,
+    		// this one included, through ExplodeAllBombs.
     		manager.ProcessEvent("BOMB");
-    		StartCoroutine("CreateExplossion");
     	}
     	
     	public IEnumerator CreateExplossion()

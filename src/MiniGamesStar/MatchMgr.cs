@@ -314,8 +314,6 @@ namespace MiniGamesStar
                 _dicStars.Clear();
             }
 
-            Friends.Clear();
-
             ClearHint();
             ClearChangeColor();
             ClearHammer();

@@ -195,6 +195,7 @@ namespace MiniGamesStar
         {
             ResetSortOrder();
             ShowBg(false);
+            isDefault = true;
         }
 
         void ShowBg(bool show)

@@ -368,7 +368,7 @@ namespace MiniGamesStar
             _animGameOver.Play(1, 0, () =>
             {
                 ModuleStar.Instance.HasGame = false;
-                ModuleStar.Instance.Score = 0;
+                ModuleStar.Instance.SetScore(0, false);
                 ModuleStar.Instance.Level = 1;
                 HideSelf();
                 _goGameOver.visible = false;

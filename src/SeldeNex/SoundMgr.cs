@@ -135,7 +135,7 @@ namespace SeldeNex
             set
             {
                 musicVolume = value > 0.95 ? 1 : value < 0.05 ? 0 : value;
-                if (defaultMusicSource != null) { defaultMusicSource.volume = value; }
+                if (defaultMusicSource != null) { defaultMusicSource.volume = musicVolume; }
             }
         }//简单包装音乐音量，方便外部使用
 

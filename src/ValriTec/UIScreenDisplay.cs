@@ -1,6 +1,6 @@
 /*
  * Shows or hides a panel by its children, so the panel object itself stays active and
- * GameObject.Find still finds it while hidden. hideOnAwake starts it hidden.
+ * GameObject.Find still finds it while hidden.
  */
 using UnityEngine;
 
@@ -8,16 +8,6 @@ namespace ValriTec
 {
     public class UIScreenDisplay : MonoBehaviour
     {
-        public bool hideOnAwake;
-
-        void Awake()
-        {
-            if (hideOnAwake)
-            {
-                Hide();
-            }
-        }
-
         public void Show()
         {
             SetShowing(true);

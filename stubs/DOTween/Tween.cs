@@ -50,6 +50,12 @@ namespace DG.Tweening
             return !Killed && _playing && !Completed;
         }
 
+        // False once killed (DOTween.Clear/Kill, or completed with auto-kill).
+        public bool IsActive()
+        {
+            return !Killed;
+        }
+
         internal void Update(float dt)
         {
             if (!_playing || Completed)

@@ -57,6 +57,13 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
+        /// <summary>The ray from the camera through a screen point (orthographic: along the view from that point).</summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0f));
+            return new Ray(origin, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - origin);
+        }
+
         /// <summary>A world point to screen pixels; z is its distance in front of the camera.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

@@ -17,15 +17,15 @@ namespace UnityEngine
 
         public Transform transform
         {
-            get { return _gameObject == null ? null : _gameObject._transform; }
+            get { return _gameObject is null ? null : _gameObject._transform; }
         }
 
         public override string name
         {
-            get { return _gameObject == null ? base.name : _gameObject.name; }
+            get { return _gameObject is null ? base.name : _gameObject.name; }
             set
             {
-                if (_gameObject == null)
+                if (_gameObject is null)
                 {
                     base.name = value;
                 }
@@ -164,11 +164,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine.StopAll(this, routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Coroutine.StopAll(this, methodName);
@@ -190,11 +185,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Coroutine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Coroutine.CancelInvokes(this, null);
         }
 
         public void CancelInvoke(string methodName)

@@ -93,7 +93,6 @@ namespace UnityEngine
         private static readonly List<Invocation> _invokes = new List<Invocation>();
 
         private readonly MonoBehaviour _owner;
-        private readonly IEnumerator _root;
         private readonly string _method;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private bool _done;
@@ -106,7 +105,6 @@ namespace UnityEngine
         private Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
         {
             _owner = owner;
-            _root = routine;
             _method = method;
             _stack.Push(routine);
         }
@@ -205,12 +203,12 @@ namespace UnityEngine
             _running.RemoveAll(c => c._done);
         }
 
-        /// <summary>Stops owner's coroutines: all (key null), by method name (string) or by routine.</summary>
-        internal static void StopAll(MonoBehaviour owner, object key)
+        /// <summary>Stops owner's coroutines: all (method null) or those started by that method name.</summary>
+        internal static void StopAll(MonoBehaviour owner, string method)
         {
             foreach (Coroutine c in _running)
             {
-                if (ReferenceEquals(c._owner, owner) && (key == null || Equals(key, c._method) || ReferenceEquals(key, c._root)))
+                if (ReferenceEquals(c._owner, owner) && (method == null || method == c._method))
                 {
                     c._done = true;
                 }

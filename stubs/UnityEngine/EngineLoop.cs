@@ -108,11 +108,15 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears all engine state, as if the app had just started.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in _objects.ToArray())
+            // An OnDisable or OnDestroy may make objects (a singleton's Instance): a second pass ends those.
+            for (int pass = 0; pass < 2; pass++)
             {
-                if (go._transform._parent == null)
+                foreach (GameObject go in _objects.ToArray())
                 {
-                    DestroyNow(go);
+                    if (go._transform._parent is null)
+                    {
+                        DestroyNow(go);
+                    }
                 }
             }
             _objects.Clear();
@@ -185,7 +189,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in _objects.ToArray())
             {
-                if (!go._destroyed && go._transform._parent == null)
+                if (!go._destroyed && go._transform._parent is null)
                 {
                     yield return go;
                 }
@@ -284,71 +288,100 @@ namespace UnityEngine
                     _destroys.RemoveAt(i--);
                 }
             }
-            foreach (Object obj in due)
-            {
-                DestroyNow(obj);
-            }
+            DestroyAll(due);
         }
 
         internal static void DestroyNow(Object obj)
         {
-            if (ReferenceEquals(obj, null) || obj._destroyed)
-            {
-                return;
-            }
-            GameObject go = obj as GameObject;
-            Component comp = obj as Component;
-            if (go != null)
-            {
-                Transform parent = go._transform._parent;
-                foreach (GameObject g in go.Subtree())
-                {
-                    foreach (Component c in g._components.ToArray())
-                    {
-                        DestroyComponent(c);
-                    }
-                    g._destroyed = true;
-                    _objects.Remove(g);
-                }
-                if (parent != null)
-                {
-                    parent._children.Remove(go._transform);
-                    go._transform._parent = null;
-                }
-            }
-            else if (comp != null && !(comp is Transform))
-            {
-                DestroyComponent(comp);
-                comp._gameObject._components.Remove(comp);
-            }
-            else if (comp == null)
-            {
-                obj._destroyed = true;
-            }
+            DestroyAll(new[] { obj });
         }
 
-        private static void DestroyComponent(Component c)
+        /// <summary>Destroys objects at once: OnDisable runs on every component first, then OnDestroy,
+        /// as when Unity tears down a hierarchy or a scene.</summary>
+        internal static void DestroyAll(IEnumerable<Object> objects)
         {
-            if (c._destroyed)
+            HashSet<GameObject> gos = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
+            List<Component> comps = new List<Component>();
+            foreach (Object obj in objects)
             {
-                return;
+                if (obj is null || obj._destroyed)
+                {
+                    continue;
+                }
+                if (obj is GameObject)
+                {
+                    foreach (GameObject g in ((GameObject)obj).Subtree())
+                    {
+                        if (gos.Add(g))
+                        {
+                            comps.AddRange(g._components);
+                        }
+                    }
+                }
+                else if (obj is Component)
+                {
+                    if (!(obj is Transform))
+                    {
+                        comps.Add((Component)obj);
+                    }
+                }
+                else
+                {
+                    obj._destroyed = true;
+                }
             }
-            MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null)
+            foreach (Component c in comps)
             {
-                if (mb._enabledSent)
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb is not null && mb._enabledSent && !mb._destroyed)
                 {
                     mb._enabledSent = false;
                     Send(mb, "OnDisable", null);
                 }
-                if (mb._awoken)
-                {
-                    Send(mb, "OnDestroy", null);
-                }
-                Coroutine.StopAll(mb, null);
-                Coroutine.CancelInvokes(mb, null);
             }
-            c._destroyed = true;
+            foreach (Component c in comps)
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (c._destroyed)
+                {
+                    continue;
+                }
+                if (mb is not null)
+                {
+                    if (mb._awoken)
+                    {
+                        Send(mb, "OnDestroy", null);
+                    }
+                    Coroutine.StopAll(mb, null);
+                    Coroutine.CancelInvokes(mb, null);
+                }
+                c._destroyed = true;
+                if (!gos.Contains(c._gameObject))
+                {
+                    RemoveRef(c._gameObject._components, c);
+                }
+            }
+            foreach (GameObject g in gos)
+            {
+                g._destroyed = true;
+                RemoveRef(_objects, g);
+                Transform parent = g._transform._parent;
+                if (parent is not null && !gos.Contains(parent.gameObject))
+                {
+                    RemoveRef(parent._children, g._transform);
+                    g._transform._parent = null;
+                }
+            }
+        }
+
+        /// <summary>Removes item by reference (Equals treats all destroyed objects as equal).</summary>
+        internal static void RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0)
+            {
+                list.RemoveAt(i);
+            }
         }
 
         // ---- construction and messages ----

@@ -2,7 +2,6 @@
 // subtree, Find (active only, by name or path), tags and SendMessage.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,20 +13,8 @@ namespace UnityEngine
         internal bool _isAsset;
         internal bool _keep;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, typeof(Transform), false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         // hidden: made for Instantiate, which registers the copy once it is complete.
@@ -71,7 +58,7 @@ namespace UnityEngine
                     return false;
                 }
                 Transform p = _transform._parent;
-                return p == null || p.gameObject.activeInHierarchy;
+                return p is null || p.gameObject.activeInHierarchy;
             }
         }
 
@@ -140,7 +127,7 @@ namespace UnityEngine
             t._localRotation = old._localRotation;
             t._localScale = old._localScale;
             t._parent = old._parent;
-            if (t._parent != null)
+            if (t._parent is not null)
             {
                 t._parent._children[t._parent._children.IndexOf(old)] = t;
             }
@@ -244,7 +231,7 @@ namespace UnityEngine
             string rest = string.Join("/", parts, 1, parts.Length - 1);
             foreach (GameObject go in EngineLoop.AllInHierarchy())
             {
-                if (go.name != parts[0] || !go.activeInHierarchy || (rootOnly && go._transform._parent != null))
+                if (go.name != parts[0] || !go.activeInHierarchy || (rootOnly && go._transform._parent is not null))
                 {
                     continue;
                 }

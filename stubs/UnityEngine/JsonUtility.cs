@@ -18,12 +18,7 @@ namespace UnityEngine
             Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
         };
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj, bool prettyPrint = false)
         {
             if (obj == null)
             {
@@ -38,7 +33,7 @@ namespace UnityEngine
             return (T)FromJson(json, typeof(T));
         }
 
-        public static object FromJson(string json, Type type)
+        private static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json))
             {

@@ -38,12 +38,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null)
-            {
-                return false;
-            }
-            return this == o;
+            return (other is null || other is Object) && this == (Object)other;
         }
 
         public override int GetHashCode()
@@ -88,6 +83,11 @@ namespace UnityEngine
             }
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            EngineLoop.DestroyNow(obj);
+        }
+
         /// <summary>Keeps the root of obj's object across scene loads.</summary>
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -120,57 +120,17 @@ namespace UnityEngine
 
         // ---- instantiate ----
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Clone(original, parent, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Clone(original, parent, instantiateInWorldSpace, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, false, new KeyValuePair<Vector3, Quaternion>(position, rotation));
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Clone(original, parent, false, new KeyValuePair<Vector3, Quaternion>(position, rotation));
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Clone(original, null, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Clone(original, parent, worldPositionStays, null);
+            return (T)Clone(original, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Clone(original, null, false, new KeyValuePair<Vector3, Quaternion>(position, rotation));
+            return (T)Clone(original, new KeyValuePair<Vector3, Quaternion>(position, rotation));
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, new KeyValuePair<Vector3, Quaternion>(position, rotation));
-        }
-
-        private static Object Clone(Object original, Transform parent, bool worldStays, KeyValuePair<Vector3, Quaternion>? pose)
+        private static Object Clone(Object original, KeyValuePair<Vector3, Quaternion>? pose)
         {
             if (IsNull(original))
             {
@@ -213,15 +173,10 @@ namespace UnityEngine
                     }
                 }
             }
-            Transform t = root.transform;
-            if (parent != null)
-            {
-                t.SetParentQuiet(parent, worldStays);
-            }
             if (pose.HasValue)
             {
-                t.position = pose.Value.Key;
-                t.rotation = pose.Value.Value;
+                root.transform.position = pose.Value.Key;
+                root.transform.rotation = pose.Value.Value;
             }
             EngineLoop.Sync(root);
             return (Object)map[original];

@@ -2,7 +2,6 @@
 // colliders (rotation ignored), rigidbodies move their transform by velocity and gravity each frame,
 // and contacts come from the host sending OnCollision*/OnTrigger* messages with Collision objects.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,6 +11,7 @@ namespace UnityEngine
         Impulse = 1
     }
 
+    /// <summary>Layer names: Unity's built-in ones, and user layers given out by name from 8 up.</summary>
     public struct LayerMask
     {
         private static readonly string[] _names = new string[32];
@@ -25,19 +25,7 @@ namespace UnityEngine
             _names[5] = "UI";
         }
 
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int value)
-        {
-            return new LayerMask { value = value };
-        }
-
-        /// <summary>The layer's index; a name not seen before is given the next free user layer (8 up).</summary>
+        /// <summary>The layer's index; a name not seen before gets the next free user layer.</summary>
         public static int NameToLayer(string layerName)
         {
             int free = -1;
@@ -133,8 +121,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-
-        public Vector2 offset { get; set; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -144,7 +130,6 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius { get; set; } = 0.5f;
     }
 
     /// <summary>A contact as the host delivers it: the other object of the pair.</summary>
@@ -212,7 +197,7 @@ namespace UnityEngine
             }
             if (useGravity)
             {
-                velocity += Physics.gravity * dt;
+                velocity += Physics.Gravity * dt;
             }
             transform.position += velocity * dt;
         }
@@ -229,11 +214,10 @@ namespace UnityEngine
 
         public bool isKinematic { get; set; }
 
-        public float mass { get; set; } = 1f;
-
+        /// <summary>Mass is taken as 1.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         /// <summary>Kinematic bodies still move by their velocity but feel no gravity, as in Unity 2D.</summary>
@@ -256,7 +240,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        internal static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -291,7 +275,8 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        // Slab test: the distance at which the ray enters the box (false if it starts inside or misses).
+        // Slab test: the distance at which the ray enters the box (false if it starts inside, misses or only
+        // grazes an edge or corner, as a diagonal ray between touching boxes does).
         private static bool Enter(Vector3 o, Vector3 d, Bounds b, out float tEnter)
         {
             tEnter = float.NegativeInfinity;
@@ -323,7 +308,7 @@ namespace UnityEngine
                 tEnter = Math.Max(tEnter, t1);
                 tExit = Math.Min(tExit, t2);
             }
-            return tEnter >= 0f && tEnter <= tExit;
+            return tEnter >= 0f && tEnter < tExit;
         }
     }
 }

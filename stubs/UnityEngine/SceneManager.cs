@@ -80,13 +80,15 @@ namespace UnityEngine.SceneManagement
             }
             string name = _pending;
             _pending = null;
-            foreach (GameObject root in new List<GameObject>(EngineLoop.Roots()))
+            List<Object> unload = new List<Object>();
+            foreach (GameObject root in EngineLoop.Roots())
             {
                 if (!root._keep)
                 {
-                    EngineLoop.DestroyNow(root);
+                    unload.Add(root);
                 }
             }
+            EngineLoop.DestroyAll(unload);
             _active = name;
             AsyncOperation[] ops = _operations.ToArray();
             _operations.Clear();

@@ -23,12 +23,6 @@ namespace UnityEngine
             set { _localPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return _localScale; }
@@ -37,14 +31,14 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
-            set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+            get { return _parent is null ? _localPosition : _parent.TransformPoint(_localPosition); }
+            set { _localPosition = _parent is null ? value : _parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-            set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            get { return _parent is null ? _localRotation : _parent.rotation * _localRotation; }
+            set { _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -61,18 +55,18 @@ namespace UnityEngine
 
         public Vector3 lossyScale
         {
-            get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
+            get { return _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
         }
 
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = _localPosition + _localRotation * Vector3.Scale(_localScale, point);
-            return _parent == null ? p : _parent.TransformPoint(p);
+            return _parent is null ? p : _parent.TransformPoint(p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 p = _parent == null ? point : _parent.InverseTransformPoint(point);
+            Vector3 p = _parent is null ? point : _parent.InverseTransformPoint(point);
             p = Quaternion.Inverse(_localRotation) * (p - _localPosition);
             return new Vector3(Div(p.x, _localScale.x), Div(p.y, _localScale.y), Div(p.z, _localScale.z));
         }
@@ -109,7 +103,7 @@ namespace UnityEngine
 
         public Transform root
         {
-            get { return _parent == null ? this : _parent.root; }
+            get { return _parent is null ? this : _parent.root; }
         }
 
         public int childCount
@@ -130,34 +124,26 @@ namespace UnityEngine
         /// <summary>Re-parents; OnEnable/OnDisable run if that changes whether the object is active.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (SetParentQuiet(parent, worldPositionStays))
-            {
-                EngineLoop.Sync(gameObject);
-            }
-        }
-
-        internal bool SetParentQuiet(Transform parent, bool worldPositionStays)
-        {
-            if (ReferenceEquals(parent, _parent))
-            {
-                return false;
-            }
-            for (Transform p = parent; p != null; p = p._parent)
+            for (Transform p = parent; p is not null; p = p._parent)
             {
                 if (ReferenceEquals(p, this))
                 {
-                    return false;
+                    return;
                 }
+            }
+            if (ReferenceEquals(parent, _parent))
+            {
+                return;
             }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            if (_parent != null)
+            if (_parent is not null)
             {
-                _parent._children.Remove(this);
+                EngineLoop.RemoveRef(_parent._children, this);
             }
             _parent = parent;
-            if (parent != null)
+            if (parent is not null)
             {
                 parent._children.Add(this);
             }
@@ -165,10 +151,10 @@ namespace UnityEngine
             {
                 position = pos;
                 rotation = rot;
-                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
+                Vector3 ps = parent is null ? Vector3.one : parent.lossyScale;
                 _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            return true;
+            EngineLoop.Sync(gameObject);
         }
 
         /// <summary>A child, or a descendant by path "A/B"; inactive ones are found too.</summary>

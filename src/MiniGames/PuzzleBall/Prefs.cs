@@ -45,10 +45,6 @@ namespace MiniGames.PuzzleBall
     {
         public static void SetMusic(bool isOn)
         {
-            if (Music.instance == null)
-            {
-                return;
-            }
             if (isOn)
             {
                 Music.instance.Play();

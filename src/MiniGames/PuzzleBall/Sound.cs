@@ -1,6 +1,7 @@
 /*
  * PuzzleBall's sounds on the object's AudioSource: Sound plays button clicks and stops a looping
- * effect, Music plays the background track; Toast shows a message on its label for some seconds.
+ * effect, Music plays the background track (its source loops); Toast shows a message on its label
+ * for some seconds.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,7 +32,6 @@ namespace MiniGames.PuzzleBall
 
         public void StopLooping()
         {
-            _source.loop = false;
             _source.Stop();
         }
     }
@@ -49,11 +49,7 @@ namespace MiniGames.PuzzleBall
 
         public void Play()
         {
-            if (!_source.isPlaying)
-            {
-                _source.loop = true;
-                _source.Play();
-            }
+            _source.Play();
         }
 
         public void Stop()

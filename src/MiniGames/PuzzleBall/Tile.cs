@@ -1,6 +1,6 @@
 /*
  * The level data types PuzzleBall's level classes hold: the tile and hint prefabs' components, a
- * tile's map entry and a hint path.
+ * tile's map entry and a hint path. Nothing here reads their data: there is no board.
  */
 using System;
 using UnityEngine;
@@ -23,6 +23,5 @@ namespace MiniGames.PuzzleBall
     [Serializable]
     public class Vector3Array
     {
-        public Vector3[] array;
     }
 }

@@ -115,7 +115,7 @@ namespace MiniGames.Snake
             {
                 _isInCollider = false;
                 GameMgrSnake.Instance.GameOver();
-                _isInCollider = false;
+                _blockCollidering = null;
                 _lastInputPos = Vector3.zero;
                 _xMove = 0;
             }
