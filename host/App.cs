@@ -215,6 +215,8 @@ namespace Host
             sb.AppendLine("scene " + SceneManager.GetActiveScene().name);
             foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
                 ShowTree(root.transform, "", sb);
+            foreach (GameObject root in EngineLoop.KeptRoots())
+                ShowTree(root.transform, "", sb);
             foreach (string line in GRoot.Describe())
                 sb.AppendLine("window " + line);
             return sb.ToString();
@@ -228,7 +230,8 @@ namespace Host
             string extra = "";
             if (t.GetComponent<Button>() != null) extra += " [button]";
             if (t.GetComponent<Text>() != null) extra += " \"" + t.GetComponent<Text>().text + "\"";
-            if (t.GetComponent<TextMesh>() != null) extra += " \"" + t.GetComponent<TextMesh>().text + "\"";
+            if (t.GetComponent<TextMesh>() != null) extra += " \"" + t.GetComponent<TextMesh>().text + "\" at " + (Vector2)t.position;
+            if (t.GetComponent<Renderer>() != null && t.GetComponent<Renderer>().sharedMaterial != null) extra += " [" + t.GetComponent<Renderer>().sharedMaterial.name + "]";
             if (t.GetComponent<Toggle>() != null) extra += " [toggle " + (t.GetComponent<Toggle>().isOn ? "on" : "off") + "]";
             if (t.GetComponent<Dropdown>() != null) extra += " [dropdown " + t.GetComponent<Dropdown>().value + "]";
             sb.AppendLine(path + extra);

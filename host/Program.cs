@@ -12,7 +12,7 @@ namespace Host
 {
     public static class Program
     {
-        const string Help = "commands: click <path> | tap <x> <y> | hold <x> <y> <seconds> | drag <path> <dx> <dy> | key <KeyCode> | collide <a> <b> [message] | trigger <a> <b> | wait <seconds> | scene <Name> | show | quit";
+        const string Help = "commands: click <path> | tap <x> <y> | hold <x> <y> <seconds> | drag <path> <dx> <dy> | key <KeyCode> | scroll <dy> | collide <a> <b> [message] | trigger <a> <b> | wait <seconds> | scene <Name> | show | quit";
 
         public static int Main(string[] args)
         {
@@ -69,6 +69,7 @@ namespace Host
                 case "hold": App.Hold(F(w[1]), F(w[2]), F(w[3])); break;
                 case "drag": App.Drag(w[1], F(w[2]), F(w[3])); break;
                 case "key": App.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+                case "scroll": Input.mouseScrollDelta = new Vector2(0, F(w[1])); break;
                 case "collide": App.Collide(w[1], w[2], w.Length > 3 ? w[3] : "OnCollisionEnter2D"); break;
                 case "trigger": App.Collide(w[1], w[2], "OnTriggerEnter2D"); break;
                 case "wait": App.Wait(F(w[1])); break;

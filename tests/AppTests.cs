@@ -20,6 +20,7 @@ namespace Games.Tests
     {
         private const string Content = "UIHall/Scroll View/Viewport/Content/";
         private const string Panel = "QuitGamePanel(Clone)";
+        private const string OppoVivo = "requestBannerAd requestInterAd loadInterAd showBannerAd loadInterAd showInterAd showSplaghAd showBannerAd showInterAd loadInterAd showBannerAd stopBannerAd requestBannerAd loadInterAd stopBannerAd requestBannerAd";
         private static readonly string DefaultUrl = Scenes.VersionServerUrl;
 
         public AppTests()
@@ -223,8 +224,8 @@ namespace Games.Tests
         /// </summary>
         [Theory]
         [InlineData(E_AdType.XiaoMi, "requestBannerAd requestInterAd loadInterAd showBannerAd loadInterAd showInterAd loadInterAd showSplaghAd showBannerAd showSplaghAd showInterAd loadInterAd loadInterAd showBannerAd stopBannerAd requestBannerAd loadInterAd stopBannerAd requestBannerAd")]
-        [InlineData(E_AdType.Oppo, "requestBannerAd requestInterAd loadInterAd showBannerAd loadInterAd showInterAd showSplaghAd showBannerAd showInterAd loadInterAd showBannerAd stopBannerAd requestBannerAd loadInterAd stopBannerAd requestBannerAd")]
-        [InlineData(E_AdType.Vivo, "requestBannerAd requestInterAd loadInterAd showBannerAd loadInterAd showInterAd showSplaghAd showBannerAd showInterAd loadInterAd showBannerAd stopBannerAd requestBannerAd loadInterAd stopBannerAd requestBannerAd")]
+        [InlineData(E_AdType.Oppo, OppoVivo)]
+        [InlineData(E_AdType.Vivo, OppoVivo)]
         [InlineData(E_AdType.Google, "initSDK initAdmob loadInterstitial showBannerRelative loadInterstitial showInterstitial loadInterstitial loadRewardedVideo showRewardedVideo showBannerAbsolute showNativeBannerRelative removeNativeBanner showInterstitial loadInterstitial showInterstitial loadInterstitial loadInterstitial showBannerRelative removeBanner loadInterstitial removeBanner")]
         public void AdsReachEachNetwork(E_AdType ad, string calls)
         {

@@ -39,11 +39,11 @@ namespace Games.Tests
             return GameMgrBall.Instance.ObjectPoolManager.GetComponentsInChildren<Ball>().ToList();
         }
 
-        /// <summary>Aims at a screen point with the mouse held, lets go and waits for the volley.</summary>
-        static void Shoot(float x = 540, float y = 320, float wait = 0.3f)
+        /// <summary>Aims down-right with the mouse held, lets go and waits for the volley.</summary>
+        static void Shoot()
         {
-            App.Hold(x, y, 0.1f);
-            App.Wait(wait);
+            App.Hold(540, 320, 0.1f);
+            App.Wait(0.3f);
         }
 
         static void Hit(Component ball, Component other)
@@ -74,6 +74,7 @@ namespace Games.Tests
             Assert.Null(GameObject.Find("Guide"));
             Assert.Empty(EngineLoop.Errors);
         }
+
         [Fact]
         public void AimTurnsLauncherWithinLimitsAndReleaseFires()
         {
@@ -123,7 +124,13 @@ namespace Games.Tests
             List<Ball> balls = BallsOut();
             Assert.Equal(2, balls.Count);
             Assert.Equal(new[] { -1, 1 }, balls.Select(b => System.Math.Sign(b.GetComponent<Rigidbody2D>().velocity.x)).OrderBy(x => x));
-            Assert.Equal(2, GameMgrBall.Instance.Balls);
+            // Both come back; the next volley fires two balls, a quarter second apart.
+            ReturnAll();
+            App.Hold(540, 320, 0.1f);
+            Assert.Single(BallsOut());
+            App.Wait(0.25f);
+            Assert.Equal(2, BallsOut().Count);
+            Assert.Equal("0", Label("launch/count"));
             Assert.Empty(EngineLoop.Errors);
         }
 

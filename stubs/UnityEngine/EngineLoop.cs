@@ -185,6 +185,20 @@ namespace UnityEngine
         /// <summary>Live scene objects in creation order.</summary>
         internal static List<GameObject> Objects { get { return _objects; } }
 
+        /// <summary>The live roots kept by DontDestroyOnLoad, which Unity lists under a scene of their own.</summary>
+        public static GameObject[] KeptRoots()
+        {
+            List<GameObject> kept = new List<GameObject>();
+            foreach (GameObject root in Roots())
+            {
+                if (root._keep)
+                {
+                    kept.Add(root);
+                }
+            }
+            return kept.ToArray();
+        }
+
         internal static IEnumerable<GameObject> Roots()
         {
             foreach (GameObject go in _objects.ToArray())
