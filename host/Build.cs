@@ -78,6 +78,21 @@ namespace Host
         }
 
         /// <summary>
+        /// The play-again panel under parent with the children UIPlayAgainBase (and Snake's panel) look up.
+        /// </summary>
+        public static GameObject PlayAgainPanel(GameObject parent)
+        {
+            GameObject panel = Go("UIPlayAgain", parent);
+            Button(panel, "ButtonPlayAgain", "Play again");
+            Button(panel, "ButtonHome", "Home");
+            Go("GoScoreCurrent", panel);
+            Go("GoHighScore", panel);
+            foreach (string name in new[] { "TextScore", "TextHighScore", "TextOverHead", "TextTips" })
+                Text(panel, name);
+            return panel;
+        }
+
+        /// <summary>
         /// Builds a prefab asset (no messages run in it) and, given a path, hands it to Resources.
         /// </summary>
         public static GameObject Prefab(string resourcePath, Func<GameObject> build)

@@ -16,8 +16,9 @@ namespace Games.Tests
         {
             PlayerPrefs.SetInt("TYT_BEST_SCORE", best);
             PlayerPrefs.Save();
-            Random.InitState(3);
             App.StartGame(E_SceneType.BallTYT);
+            // The rows are drawn a few frames in: seeded here, the same rows each run.
+            Random.InitState(3);
             App.Wait(0.2f);
             return GameMgrBall.Instance;
         }
@@ -58,6 +59,17 @@ namespace Games.Tests
             foreach (Ball b in BallsOut())
                 App.Contact(b.gameObject, App.Find("Recycle"), "OnTriggerEnter2D");
             App.Wait(0.7f);
+        }
+
+        /// <summary>Volleys with every ball returned until the play-again panel shows.</summary>
+        static void PlayToGameOver()
+        {
+            for (int i = 0; i < 10 && GameObject.Find("Canvas/UIPlayAgain") == null; i++)
+            {
+                if (i > 0)
+                    Shoot();
+                ReturnAll();
+            }
         }
 
         [Fact]
@@ -198,16 +210,6 @@ namespace Games.Tests
             App.Click(Hud + "ButtonHome");
             App.WaitForScene("Hall");
             Assert.Empty(EngineLoop.Errors);
-        }
-        /// <summary>Volleys with every ball returned until the play-again panel shows.</summary>
-        static void PlayToGameOver()
-        {
-            for (int i = 0; i < 10 && GameObject.Find("Canvas/UIPlayAgain") == null; i++)
-            {
-                if (i > 0)
-                    Shoot();
-                ReturnAll();
-            }
         }
 
         [Fact]

@@ -54,13 +54,7 @@ namespace Host
 
             GameObject ui = Build.Root("Canvas");
             GameObject hud = Build.Go("HUD", ui);
-            var panel = Build.Go("UIPlayAgain", ui);
-            Build.Button(panel, "ButtonPlayAgain", "Play again");
-            Build.Button(panel, "ButtonHome", "Home");
-            Build.Go("GoScoreCurrent", panel);
-            Build.Go("GoHighScore", panel);
-            foreach (string label in new[] { "TextScore", "TextHighScore", "TextOverHead", "TextTips" })
-                Build.Text(panel, label);
+            GameObject panel = Build.PlayAgainPanel(ui);
             Build.Add<UIManager>(ui, "_goHUD", hud, "_labelCurrentScore", Build.Text(hud, "TextScore"),
                 "_labelBestScore", Build.Text(hud, "TextBest"), "_btnHome", Build.Button(hud, "ButtonHome", "Home"),
                 "_btnSpeed", Build.Button(hud, "ButtonSpeed", "Speed"), "_goSpeedingText", Build.Text(hud, "TextSpeeding", "x2.5").gameObject,
@@ -76,6 +70,7 @@ namespace Host
             Build.Add<GameOverState>(states).enabled = false;
             GameObject spawns = Build.Go("SpwanManager", mgr);
             spawns.transform.position = new Vector3(-2.75f, -5.5f, 0);
+            // Ten rows (SpwanManager.Rows), each with the empty list Unity's serializer would give it.
             for (int i = 0; i < 10; i++)
                 Build.Add<SpawnPoint>(Build.Go("container/" + i, spawns), "Shapes", new List<Shape>());
             GameObject overLine = Build.Go("GameOverPos", mgr);

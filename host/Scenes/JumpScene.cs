@@ -69,13 +69,7 @@ namespace Host
             Text total = Build.Text(canvas, "LabelTotalScore", "0");
             Text score = Build.Text(canvas, "LabelScore");
             Toggle sound = Build.Go("ToggleSound", canvas).AddComponent<Toggle>();
-            GameObject panel = Build.Go("UIPlayAgain", canvas);
-            Build.Button(panel, "ButtonPlayAgain", "Play again");
-            Build.Button(panel, "ButtonHome", "Home");
-            Build.Go("GoScoreCurrent", panel);
-            Build.Go("GoHighScore", panel);
-            foreach (string name in new[] { "TextScore", "TextHighScore", "TextOverHead", "TextTips" })
-                Build.Text(panel, name);
+            GameObject panel = Build.PlayAgainPanel(canvas);
 
             GameObject mgr = Build.Root("GameMgr");
             Build.Add<MiniGamesJump.GameMgr>(mgr, "Player", player, "ExitBtn", exit,

@@ -44,14 +44,8 @@ namespace Host
             GameObject canvas = Build.Root("Canvas");
             Text score = Build.Text(canvas, "TextScore", "0");
             GameObject tip = Build.Text(canvas, "TextTip", "按住屏幕左右滑动").gameObject;
-            GameObject panel = Build.Go("UIPlayAgain", canvas);
-            Button again = Build.Button(panel, "ButtonPlayAgain", "再玩一次");
-            Build.Button(panel, "ButtonHome", "主页");
-            Build.Go("GoScoreCurrent", panel);
-            Build.Go("GoHighScore", panel);
-            Build.Text(panel, "TextScore");
-            Build.Text(panel, "TextHighScore");
-            Build.Text(panel, "TextOverHead");
+            GameObject panel = Build.PlayAgainPanel(canvas);
+            Button again = panel.transform.Find("ButtonPlayAgain").GetComponent<Button>();
             UIPlayAgain ui = panel.AddComponent<UIPlayAgain>();
 
             GameObject mgr = Build.Root("GameMgrSnake");

@@ -1,6 +1,7 @@
 /*
  * The "Star" scene: the game camera over the star board, MatchLayer/StarRoot with the colour menu
  * and the hammer, and GameMgrStar with its clips, particle prefabs and the flying score label.
+ * On the 720x1280 screen the star in column x, row y (from the bottom left) is at (72x+36, 72y+136).
  */
 using MiniGamesStar;
 using UnityEngine;

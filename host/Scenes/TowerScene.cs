@@ -39,13 +39,7 @@ namespace Host
             Build.Add<MiniGames.Tower.GameManager>(mgr, "levelManager", levelManager, "blockPrefab", block, "perfectPrefab", perfect);
 
             GameObject canvas = Build.Root("Canvas");
-            GameObject panel = Build.Go("UIPlayAgain", canvas);
-            Build.Button(panel, "ButtonPlayAgain", "再玩一次");
-            Build.Button(panel, "ButtonHome", "主页");
-            Build.Go("GoScoreCurrent", panel);
-            Build.Go("GoHighScore", panel);
-            foreach (string name in new[] { "TextScore", "TextHighScore", "TextOverHead", "TextTips" })
-                Build.Text(panel, name);
+            GameObject panel = Build.PlayAgainPanel(canvas);
             UIManager ui = Build.Add<UIManager>(canvas, "infoText", Build.Text(canvas, "TextInfo", "点击开始"),
                 "counterText", Build.Text(canvas, "TextCounter", "0"), "levelText", Build.Text(canvas, "TextLevel"),
                 "challengeText", Build.Text(canvas, "TextChallenge"), "notificationText", Build.Text(canvas, "TextNotification"),

@@ -21,15 +21,7 @@ namespace Host
             input.AddComponent<InputManager>();
 
             GameObject canvas = Build.Root("Canvas");
-            GameObject panel = Build.Go("UIPlayAgain", canvas);
-            Build.Button(panel, "ButtonPlayAgain", "再玩一次");
-            Build.Button(panel, "ButtonHome", "主页");
-            Build.Go("GoScoreCurrent", panel);
-            Build.Go("GoHighScore", panel);
-            Build.Text(panel, "TextScore");
-            Build.Text(panel, "TextHighScore");
-            Build.Text(panel, "TextOverHead");
-            Build.Text(panel, "TextTips");
+            GameObject panel = Build.PlayAgainPanel(canvas);
             Build.Add<UIManager>(canvas, "_uiPlayAgain", panel.AddComponent<UIPlayAgain>());
             Build.Wake(camera, input, canvas);
         }
