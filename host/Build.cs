@@ -44,6 +44,16 @@ namespace Host
         }
 
         /// <summary>
+        /// An inactive root tagged MainCamera with its Camera, so Camera.main finds it once awake.
+        /// </summary>
+        public static Camera MainCamera(string name = "Main Camera")
+        {
+            GameObject go = Root(name);
+            go.tag = "MainCamera";
+            return go.AddComponent<Camera>();
+        }
+
+        /// <summary>
         /// Activates the roots in order: each one's Awake and OnEnable run, as a scene load does.
         /// </summary>
         public static void Wake(params GameObject[] roots)

@@ -30,10 +30,10 @@ namespace Host
                 return ball;
             });
 
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
+            Camera cam = Build.MainCamera();
+            cam.orthographic = true;
+            GameObject camera = cam.gameObject;
             camera.transform.position = new Vector3(0, 0, -10);
-            camera.AddComponent<Camera>().orthographic = true;
 
             GameObject launch = Build.Root("launch");
             launch.transform.position = new Vector3(0, 4, 0);

@@ -26,9 +26,7 @@ namespace Host
                 return go;
             });
 
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
+            GameObject camera = Build.MainCamera().gameObject;
             GameObject events = Build.Root("EventSystem");
             events.AddComponent<EventSystem>();
             GameObject canvas = Build.Root("Canvas");

@@ -19,9 +19,7 @@ namespace Host
 
         public static void Load()
         {
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
+            GameObject camera = Build.MainCamera().gameObject;
             GameObject hall = Build.Root("UIHall");
             Build.Button(hall, "QuitBtn", "Quit");
             Build.Button(hall, "FirstPanel/JumpBtn", "Jump");

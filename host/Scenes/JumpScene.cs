@@ -31,9 +31,7 @@ namespace Host
                 Build.Prefab("Jump/Stage/Stage_" + n, () => Stage(num));
             }
 
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
+            GameObject camera = Build.MainCamera().gameObject;
             camera.transform.position = new Vector3(-1.5f, 2.2f, -2f);
             GameObject events = Build.Root("EventSystem");
             events.AddComponent<EventSystem>();

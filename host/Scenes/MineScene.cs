@@ -15,9 +15,7 @@ namespace Host
 
         public static void Load()
         {
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
+            GameObject camera = Build.MainCamera().gameObject;
             GameObject canvas = Build.Root("Canvas");
             Level(canvas, "Easy", 9, 9, 10);
             Level(canvas, "Medium", 16, 16, 40);
@@ -72,10 +70,9 @@ namespace Host
                 return go;
             });
 
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
+            Camera cam = Build.MainCamera();
+            GameObject camera = cam.gameObject;
             camera.transform.position = new Vector3(0, 0, -10);
-            Camera cam = camera.AddComponent<Camera>();
             cam.orthographic = true;
             cam.orthographicSize = 8;
             // panScale makes a drag move the board by as much as the pointer at the starting zoom.

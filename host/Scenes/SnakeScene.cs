@@ -26,9 +26,8 @@ namespace Host
             GameObject wall = Build.Prefab(null, () => Piece(new GameObject("Wall"), null));
             GameObject snake = Build.Prefab(null, () => new GameObject("SnakeBody"));
 
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            Camera cam = camera.AddComponent<Camera>();
+            Camera cam = Build.MainCamera();
+            GameObject camera = cam.gameObject;
             cam.orthographic = true;
             cam.orthographicSize = 640;
             camera.transform.position = new Vector3(0, 0, -10);

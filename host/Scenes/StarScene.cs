@@ -27,9 +27,9 @@ namespace Host
             Build.Go("Arrow", menu);
             Build.Go("Hammer", starRoot);
 
-            GameObject camera = Build.Root("GameCamera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>().orthographic = true;
+            Camera cam = Build.MainCamera("GameCamera");
+            cam.orthographic = true;
+            GameObject camera = cam.gameObject;
             Build.Add<GameCamera>(camera, "TransStarRoot", starRoot.transform);
 
             GameObject mgr = Build.Root("GameMgrStar");

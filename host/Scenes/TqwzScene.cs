@@ -13,9 +13,9 @@ namespace Host
 
         public static void Load()
         {
-            GameObject camera = Build.Root("Main Camera");
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>().orthographic = true;
+            Camera cam = Build.MainCamera();
+            cam.orthographic = true;
+            GameObject camera = cam.gameObject;
             camera.transform.position = new Vector3(0, 0, -10);
             GameObject input = Build.Root("InputManager");
             input.AddComponent<InputManager>();
