@@ -308,7 +308,7 @@ namespace Games.Tests
             AudioSource sound = App.Find("GameMgr/SoundSource").GetComponent<AudioSource>();
             AudioSource music = App.Find("GameMgr/MusicSource").GetComponent<AudioSource>();
             EventMgr.Instance.SendEvent(EventDefine.Sound_UIBtnClick_Normal);
-            Resources.Load<AudioClip>("Sound/applause").length = 0.99f;
+            Resources.Load<AudioClip>("Sound/applause").length = 0.5f;
             SoundMgr.PlayMusicOrder(new[] { SoundDefine.Star_Bg_GuZhang, SoundDefine.Star_Bg_GameOver });
             App.Step(5);
             Assert.Equal("button_start", sound.lastPlayed.name);
@@ -329,6 +329,7 @@ namespace Games.Tests
             Hall();
             Assert.False(SoundMgr.Sound);
             Assert.Equal(0, GRoot.inst.soundVolume);
+            Assert.True(App.Find("GameMgr/SoundSource").GetComponent<AudioSource>().mute && App.Find("GameMgr/MusicSource").GetComponent<AudioSource>().mute);
             SoundMgr.Sound = true;
             Assert.False(App.Find("GameMgr/MusicSource").GetComponent<AudioSource>().mute);
             Assert.Equal(1, GRoot.inst.soundVolume);

@@ -209,6 +209,54 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TwoTapMarksClearWhenAnItemIsUsed()
+        {
+            foreach (string item in new[] { "BtnHammer", "BtnChangeColor", "BtnShuffle" })
+            {
+                Enter(Five);
+                Play("Star_Main/BtnContinue");
+                Settings("BtnClickModeTwo", "BtnClose");
+                TapStar(0, 0);
+                App.Click("Star_Game/" + item);
+                // The hammer marks its own pick until it strikes.
+                if (item == "BtnHammer")
+                {
+                    TapStar(3, 0);
+                    if (Cols() == string.Join("|", Five))
+                        TapStar(3, 0);
+                }
+                App.Wait(0.5f);
+                Assert.Empty(MatchMgr.Instance.Friends);
+                Assert.DoesNotContain(MatchMgr.Instance.ListStars, s => Marked(s.PointX, s.PointY));
+            }
+        }
+
+        [Fact]
+        public void ColourChangeEndsTheLevelOrIsSaved()
+        {
+            // Blue on the left red leaves no group: the level ends with its bonus.
+            Enter(new[] { "R", "R", "B" });
+            Play("Star_Main/BtnContinue");
+            App.Click("Star_Game/BtnChangeColor");
+            TapStar(0, 0);
+            TapAt(GameObject.Find("MatchLayer/StarRoot/ChangeColor/Item1").transform);
+            App.Wait(2);
+            Assert.Equal("奖励 1820", Text("Star_Game/LabeBonusTip1"));
+            Assert.All(SaveMgr.LoadFile<SaveStarScene>(E_SaveType.StarScece).ArrStarsType, c => Assert.Equal(-1, c));
+            // Otherwise the changed board is what Continue restores.
+            Enter(Five);
+            Play("Star_Main/BtnContinue");
+            App.Click("Star_Game/BtnChangeColor");
+            TapStar(2, 0);
+            TapAt(GameObject.Find("MatchLayer/StarRoot/ChangeColor/Item4").transform);
+            Settings("BtnMainMenu");
+            ToHallAndBack();
+            Play("Star_Main/BtnContinue");
+            Assert.Equal("RR|RB|Y|YG|PP", Cols());
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void HintHighlightsAGroupUntilAMove()
         {
             Enter(Five);

@@ -507,6 +507,16 @@ namespace MiniGamesStar
             _starNeedChangeColor.SetSprite(ModuleStar.Instance.ListSpriteDefault[(int)starType]);
             _starNeedChangeColor.ItemType = starType;
             ClearHint();
+            if (DoGameOver())
+            {
+                StartCoroutine(BonusScore(0));
+                ClearFile(true);
+            }
+            else
+            {
+                SaveFile();
+                IsPauseMatch = false;
+            }
         }
         #endregion
 

@@ -160,6 +160,7 @@ namespace MiniGamesStar
             if (success)
             {
                 ClearMatchAnimColor();
+                TouchMgr.Instance.ClearSelectTwoMode();
                 _animHammer.Play(-1, 0, null);
                 _labelHammerTip.visible = true;
             }
@@ -193,6 +194,7 @@ namespace MiniGamesStar
             {
                 ClearMatchAnimColor();
                 ClearMatchAnimHammer();
+                TouchMgr.Instance.ClearSelectTwoMode();
                 MatchMgr.Instance.ShuffleStar();
             }
         }
@@ -212,6 +214,7 @@ namespace MiniGamesStar
             if (success)
             {
                 ClearMatchAnimHammer();
+                TouchMgr.Instance.ClearSelectTwoMode();
                 _animChangeColor.Play(-1, 0, null);
                 _labelChangeColorTip.visible = true;
                 return;

@@ -28,7 +28,8 @@ namespace SeldeNex
             TimerData timer = new TimerData();
             timer.NTimerId = _nextId++;
             timer.NInterval = intervalMs;
-            timer.UnNextTick = Now + startMs;
+            // Rounded up, so the timer never fires before its delay.
+            timer.UnNextTick = (ulong)Math.Ceiling(Time.realtimeSinceStartup * 1000) + startMs;
             timer.Action = handler;
             Insert(timer);
             return timer.NTimerId;

@@ -223,6 +223,8 @@ namespace SeldeNex
             // Loaded through the snapping setters; music defaults to 0.7 when nothing was saved.
             SoundVolume = PlayerPrefs.GetFloat("SoundVolume", 1);
             MusicVolume = PlayerPrefs.GetFloat("MusicVolume", 0.7f);
+            SetMusicMute(!Sound);
+            SetSoundMute(!Sound);
 
             ReadSoundIni();
         }
