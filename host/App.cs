@@ -207,7 +207,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The active objects with their texts and the FairyGUI windows showing.
+        /// The active objects with their texts, the world position of what is seen, hit or looks,
+        /// and the FairyGUI windows showing.
         /// </summary>
         public static string Show()
         {
@@ -230,10 +231,12 @@ namespace Host
             string extra = "";
             if (t.GetComponent<Button>() != null) extra += " [button]";
             if (t.GetComponent<Text>() != null) extra += " \"" + t.GetComponent<Text>().text + "\"";
-            if (t.GetComponent<TextMesh>() != null) extra += " \"" + t.GetComponent<TextMesh>().text + "\" at " + (Vector2)t.position;
+            if (t.GetComponent<TextMesh>() != null) extra += " \"" + t.GetComponent<TextMesh>().text + "\"";
             if (t.GetComponent<Renderer>() != null && t.GetComponent<Renderer>().sharedMaterial != null) extra += " [" + t.GetComponent<Renderer>().sharedMaterial.name + "]";
             if (t.GetComponent<Toggle>() != null) extra += " [toggle " + (t.GetComponent<Toggle>().isOn ? "on" : "off") + "]";
             if (t.GetComponent<Dropdown>() != null) extra += " [dropdown " + t.GetComponent<Dropdown>().value + "]";
+            if (t.GetComponent<TextMesh>() != null || t.GetComponent<Renderer>() != null || t.GetComponent<Collider>() != null
+                || t.GetComponent<Collider2D>() != null || t.GetComponent<Camera>() != null) extra += " at " + t.position;
             sb.AppendLine(path + extra);
             for (int i = 0; i < t.childCount; i++)
                 ShowTree(t.GetChild(i), path + "/", sb);

@@ -131,7 +131,7 @@ namespace Games.Tests
         public void HallButtonsEnterEachGameAndComeBack()
         {
             Hall();
-            string[] games = { "Jump JumpNew", "Knife KnifeHome", "TQWZ BallTQWZ", "TYT BallTYT", "2048 Game2048", "Tower Tower", "Snake Snake", "PuzzleBall PuzzleBall_SelectLevel", "Star Star", "Star Star" };
+            string[] games = { "Jump JumpNew", "Knife KnifeHome", "TQWZ BallTQWZ", "TYT BallTYT", "2048 Game2048", "Tower Tower", "Snake Snake", "Mine MineMenu", "PuzzleBall PuzzleBall_SelectLevel", "Star Star", "Star Star" };
             foreach (string[] game in games.Select(g => g.Split(' ')))
             {
                 App.Click(Content + "Button" + game[0]);

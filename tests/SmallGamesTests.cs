@@ -123,8 +123,9 @@ namespace Games.Tests
             EventMgr.Instance.SendEvent(EventDefine.Knife_SetAppleCnt, (ObscuredInt)12);
             Assert.Equal("12", Label("Canvas/TopRightCorner/Text"));
 
-            // Leaving the home takes its listener off: the event then reaches no destroyed label.
-            SceneMgr.Instance.LoadSceneAsync(E_SceneType.Hall);
+            // The home button leaves for the hall and takes the listener off: the event then
+            // reaches no destroyed label.
+            App.Click("Canvas/BtnHome");
             App.WaitForScene("Hall");
             EventMgr.Instance.SendEvent(EventDefine.Knife_SetAppleCnt, (ObscuredInt)3);
             Assert.Empty(EngineLoop.Errors);

@@ -14,7 +14,7 @@ namespace Host
         static readonly string[] Games =
         {
             "ButtonJump", "ButtonKnife", "ButtonTQWZ", "ButtonTYT", "Button2048", "ButtonStar",
-            "ButtonTower", "ButtonSnake", "ButtonPuzzleBall", "ButtonWaiting", "ButtonBack",
+            "ButtonTower", "ButtonSnake", "ButtonMine", "ButtonPuzzleBall", "ButtonWaiting", "ButtonBack",
         };
 
         public static void Load()

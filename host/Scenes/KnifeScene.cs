@@ -1,8 +1,9 @@
 /*
  * The "KnifeHome" scene: the home canvas with HomeController and GeneralFunction, whose apple
- * label is TopRightCorner/Text.
+ * label is TopRightCorner/Text, and a home button back to the hall.
  */
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -14,6 +15,8 @@ namespace Host
         {
             GameObject canvas = Build.Root("Canvas");
             Build.Text(canvas, "TopRightCorner/Text");
+            Button home = Build.Button(canvas, "BtnHome", "Home");
+            home.onClick.AddListener(home.gameObject.AddComponent<HomeBtn>().OnBtnHomeClick);
             canvas.AddComponent<HomeController>();
             canvas.AddComponent<GeneralFunction>();
             Build.Wake(canvas);

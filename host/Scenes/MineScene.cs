@@ -1,11 +1,13 @@
 /*
  * Minesweeper: the "MineMenu" scene with its level buttons, and the "Mine" scene: GameManager,
  * BoardManager with its cell prefab, the panning camera that joins taps to cells, and the GUIManager
- * canvas with the counters, the clocks, the flag switch and the game-over and win panels.
+ * canvas with the counters, the clocks, the flag switch and the game-over and win panels, whose
+ * buttons load the menu or the hall through UILoadLevel.
  */
 using MiniGamesMine;
 using UnityEngine;
 using UnityEngine.UI;
+using ValriTec;
 
 namespace Host
 {
@@ -95,8 +97,10 @@ namespace Host
                 "goGameOver", Panel(canvas, "GameOver", "Game over"), "goWin", Panel(canvas, "Win", "You win!"));
             foreach (string panel in new[] { "GameOver", "Win" })
             {
-                Build.Button(canvas, panel + "/MenuBtn", "Menu").onClick.AddListener(gui.OnBackMenuClick);
-                Build.Button(canvas, panel + "/HallBtn", "Hall").onClick.AddListener(gui.OnBackHallClick);
+                Button menu = Build.Button(canvas, panel + "/MenuBtn", "Menu");
+                menu.onClick.AddListener(Build.Add<UILoadLevel>(menu.gameObject, "levelName", MineMenuScene.SceneName).OnLoadLevel);
+                Button hall = Build.Button(canvas, panel + "/HallBtn", "Hall");
+                hall.onClick.AddListener(Build.Add<UILoadLevel>(hall.gameObject, "levelName", HallScene.SceneName).OnLoadLevel);
             }
 
             GameObject mgr = Build.Root("GameManager");

@@ -150,6 +150,10 @@ namespace MiniGamesHall
             Button btnItemsnake = transform.Find("Scroll View/Viewport/Content/ButtonSnake").GetComponent<Button>();
             btnItemsnake.onClick.AddListener(() => OnItemClick("snake"));
 
+            //扫雷
+            Button btnItemMine = transform.Find("Scroll View/Viewport/Content/ButtonMine").GetComponent<Button>();
+            btnItemMine.onClick.AddListener(() => OnItemClick("mine"));
+
             //拼图
             Button btnItemPuzzleBall = transform.Find("Scroll View/Viewport/Content/ButtonPuzzleBall").GetComponent<Button>();
             btnItemPuzzleBall.onClick.AddListener(() => OnItemClick("puzzleBall"));

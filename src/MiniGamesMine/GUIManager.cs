@@ -1,7 +1,6 @@
 /*
  * The minesweeper screen: flag and mine counters, the flag switch (a change tells GameManager to
- * switch between opening and flagging), and the game-over and win panels with their buttons back
- * to the menu or the hall.
+ * switch between opening and flagging), and the game-over and win panels.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,16 +52,6 @@ namespace MiniGamesMine
         public void ShowWin()
         {
             goWin.SetActive(true);
-        }
-
-        public void OnBackMenuClick()
-        {
-            SceneMgr.Instance.LoadSceneAsync(E_SceneType.MineMenu);
-        }
-
-        public void OnBackHallClick()
-        {
-            SceneMgr.Instance.LoadSceneAsync(E_SceneType.Hall);
         }
     }
 }
