@@ -48,7 +48,7 @@ namespace Games.Tests
 
         static void Touch(TouchPhase phase)
         {
-            Input.SetTouches(new Touch(0, new Vector2(360, 640), phase));
+            Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(360, 640), phase = phase });
             App.Step();
         }
 

@@ -70,8 +70,8 @@ namespace Games.Tests
 
         static void Pinch(float step, int frames)
         {
-            var a = new Touch(0, new Vector2(10, 640), TouchPhase.Began);
-            var b = new Touch(1, new Vector2(710, 640), TouchPhase.Began);
+            var a = new Touch { fingerId = 0, position = new Vector2(10, 640), phase = TouchPhase.Began };
+            var b = new Touch { fingerId = 1, position = new Vector2(710, 640), phase = TouchPhase.Began };
             Input.SetTouches(a, b);
             App.Step();
             for (int i = 0; i < frames; i++)

@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         private int _value;
 
@@ -22,31 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator int(ObscuredInt value)
         {
             return value._value;
-        }
-
-        public static ObscuredInt operator ++(ObscuredInt a)
-        {
-            return new ObscuredInt(a._value + 1);
-        }
-
-        public static ObscuredInt operator --(ObscuredInt a)
-        {
-            return new ObscuredInt(a._value - 1);
-        }
-
-        public bool Equals(ObscuredInt other)
-        {
-            return _value == other._value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredInt o && Equals(o);
-        }
-
-        public override int GetHashCode()
-        {
-            return _value.GetHashCode();
         }
 
         public override string ToString()

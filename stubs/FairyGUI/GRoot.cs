@@ -64,11 +64,6 @@ namespace FairyGUI
             }
         }
 
-        public void HideWindow(Window win)
-        {
-            win.Hide();
-        }
-
         public void HideWindowImmediately(Window win)
         {
             if (win.parent == this)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -89,7 +88,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A C# implementation of a Java interface; nothing calls it but Invoke.</summary>
+    /// <summary>A C# implementation of a Java interface.</summary>
     public class AndroidJavaProxy
     {
         public readonly AndroidJavaClass javaInterface;
@@ -97,20 +96,6 @@ namespace UnityEngine
         public AndroidJavaProxy(string javaInterface)
         {
             this.javaInterface = new AndroidJavaClass(javaInterface);
-        }
-
-        /// <summary>Calls this proxy's method of that name (non-public too), as Java would.</summary>
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
-        {
-            args = args ?? new object[0];
-            MethodInfo method = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-            if (method == null)
-            {
-                throw new MissingMethodException(GetType().Name, methodName);
-            }
-            object result = method.Invoke(this, args);
-            return result as AndroidJavaObject;
         }
 
         public virtual string toString()

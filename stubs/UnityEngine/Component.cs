@@ -169,11 +169,6 @@ namespace UnityEngine
             Coroutine.StopAll(this, methodName);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutine.StopAll(this, null);
-        }
-
         // ---- invoke ----
 
         /// <summary>Calls methodName after time seconds of game time.</summary>

@@ -73,8 +73,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
 
         public float progress { get; internal set; }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>A running coroutine; the statics hold every running coroutine and pending Invoke.</summary>

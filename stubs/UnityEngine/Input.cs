@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Time and Input: time follows EngineLoop.Step; input is static state the
-// host and tests set (SetMouse, SetKey, SetTouches, SetAxis), with Down/Up edges for the next frame.
+// host and tests set (SetMouse, SetKey, SetTouches), with Down/Up edges for the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -48,13 +48,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Touch(int fingerId, Vector2 position, TouchPhase phase) : this()
-        {
-            this.fingerId = fingerId;
-            this.position = position;
-            this.phase = phase;
-        }
-
         public int fingerId { get; set; }
 
         public Vector2 position { get; set; }
@@ -96,10 +89,7 @@ namespace UnityEngine
         private static readonly bool[] _up = new bool[3];
         private static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _keysPressed = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _keysReleased = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _keysUp = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         private static Touch[] _touches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
@@ -127,9 +117,13 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool held)
         {
-            if (held ? _keys.Add(key) : _keys.Remove(key))
+            if (!held)
             {
-                (held ? _keysPressed : _keysReleased).Add(key);
+                _keys.Remove(key);
+            }
+            else if (_keys.Add(key))
+            {
+                _keysPressed.Add(key);
             }
         }
 
@@ -137,11 +131,6 @@ namespace UnityEngine
         public static void SetTouches(params Touch[] touches)
         {
             _touches = (Touch[])touches.Clone();
-        }
-
-        public static void SetAxis(string axisName, float value)
-        {
-            _axes[axisName] = value;
         }
 
         internal static void BeginFrame()
@@ -153,7 +142,6 @@ namespace UnityEngine
                 _pressed[i] = _released[i] = false;
             }
             Swap(_keysDown, _keysPressed);
-            Swap(_keysUp, _keysReleased);
             for (int i = 0; i < _touches.Length; i++)
             {
                 _touches[i].deltaTime = Time.unscaledDeltaTime;
@@ -191,11 +179,10 @@ namespace UnityEngine
             {
                 _held[i] = _pressed[i] = _released[i] = _down[i] = _up[i] = false;
             }
-            foreach (HashSet<KeyCode> set in new[] { _keys, _keysPressed, _keysReleased, _keysDown, _keysUp })
+            foreach (HashSet<KeyCode> set in new[] { _keys, _keysPressed, _keysDown })
             {
                 set.Clear();
             }
-            _axes.Clear();
             _touches = new Touch[0];
             mousePosition = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
@@ -228,19 +215,9 @@ namespace UnityEngine
             return _keysDown.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return _keysUp.Contains(key);
-        }
-
-        /// <summary>A value set with SetAxis; "Mouse ScrollWheel" otherwise follows mouseScrollDelta.y.</summary>
+        /// <summary>"Mouse ScrollWheel" follows mouseScrollDelta.y; other axes are 0.</summary>
         public static float GetAxis(string axisName)
         {
-            float v;
-            if (_axes.TryGetValue(axisName, out v))
-            {
-                return v;
-            }
             return axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f;
         }
 

@@ -42,11 +42,6 @@ namespace UnityEngine
             return Read(JsonNode.Parse(json), type, null);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            Read(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
-        }
-
         private static IEnumerable<FieldInfo> Fields(Type type)
         {
             List<Type> chain = new List<Type>();

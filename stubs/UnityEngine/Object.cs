@@ -83,11 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            EngineLoop.DestroyNow(obj);
-        }
-
         /// <summary>Keeps the root of obj's object across scene loads.</summary>
         public static void DontDestroyOnLoad(Object obj)
         {

@@ -72,11 +72,6 @@ namespace UnityEngine
             Values[key] = "s:" + value;
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
         public static void Save()
         {
             Dictionary<string, string> values = Values;

@@ -104,11 +104,5 @@ namespace UnityEngine
         {
             Colors[nameID] = value;
         }
-
-        public Color GetColor(int nameID)
-        {
-            Color value;
-            return Colors.TryGetValue(nameID, out value) ? value : Color.clear;
-        }
     }
 }

@@ -27,11 +27,6 @@ namespace UnityEngine
             _bytes = bytes;
         }
 
-        public byte[] bytes
-        {
-            get { return _bytes; }
-        }
-
         public string text
         {
             get { return new StreamReader(new MemoryStream(_bytes), Encoding.UTF8, true).ReadToEnd(); }
@@ -230,16 +225,9 @@ namespace UnityEngine
 
     public class WWWForm
     {
-        private readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value)
-        {
-            _fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        }
-
         internal HttpContent Content()
         {
-            return new FormUrlEncodedContent(_fields);
+            return new FormUrlEncodedContent(new Dictionary<string, string>());
         }
     }
 

@@ -55,7 +55,7 @@ namespace UnityEngine.SceneManagement
             _pending = sceneName;
         }
 
-        /// <summary>Done after the load at the end of the frame (held at 0.9 while allowSceneActivation is false).</summary>
+        /// <summary>Done after the load at the end of the frame.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             _pending = sceneName;
@@ -69,14 +69,6 @@ namespace UnityEngine.SceneManagement
             if (_pending == null)
             {
                 return;
-            }
-            foreach (AsyncOperation op in _operations)
-            {
-                if (!op.allowSceneActivation)
-                {
-                    op.progress = 0.9f;
-                    return;
-                }
             }
             string name = _pending;
             _pending = null;

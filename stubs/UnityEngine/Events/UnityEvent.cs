@@ -27,11 +27,6 @@ namespace UnityEngine.Events
             Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Listeners.Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate call in Listeners.ToArray())
@@ -47,11 +42,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Listeners.Remove(call);
         }
 
         public void Invoke(T0 arg0)
