@@ -79,6 +79,16 @@ namespace Host
             return btn;
         }
 
+        /// <summary>
+        /// A UI button whose click loads levelName through UILoadLevel.
+        /// </summary>
+        public static Button LoadLevelButton(GameObject parent, string path, string label, string levelName)
+        {
+            Button btn = Button(parent, path, label);
+            btn.onClick.AddListener(Add<ValriTec.UILoadLevel>(btn.gameObject, "levelName", levelName).OnLoadLevel);
+            return btn;
+        }
+
         public static Text Text(GameObject parent, string path, string text = "")
         {
             GameObject go = Go(path, parent);

@@ -37,8 +37,7 @@ namespace Host
             Panel(canvas, "WinPanel", "You win!", false);
             GameObject gameOver = Panel(canvas, "GameOverPanel", "Game over", false);
             Button back = Build.Button(canvas, "BackBtn", "Back");
-            Button restart = Build.Button(canvas, "RestartBtn", "Restart");
-            restart.onClick.AddListener(Build.Add<UILoadLevel>(restart.gameObject, "levelName", SceneName).OnLoadLevel);
+            Build.LoadLevelButton(canvas, "RestartBtn", "Restart", SceneName);
 
             var materials = new List<Material>();
             for (int value = 2; value <= 2048; value *= 2)

@@ -7,7 +7,6 @@
 using MiniGamesMine;
 using UnityEngine;
 using UnityEngine.UI;
-using ValriTec;
 
 namespace Host
 {
@@ -97,10 +96,8 @@ namespace Host
                 "goGameOver", Panel(canvas, "GameOver", "Game over"), "goWin", Panel(canvas, "Win", "You win!"));
             foreach (string panel in new[] { "GameOver", "Win" })
             {
-                Button menu = Build.Button(canvas, panel + "/MenuBtn", "Menu");
-                menu.onClick.AddListener(Build.Add<UILoadLevel>(menu.gameObject, "levelName", MineMenuScene.SceneName).OnLoadLevel);
-                Button hall = Build.Button(canvas, panel + "/HallBtn", "Hall");
-                hall.onClick.AddListener(Build.Add<UILoadLevel>(hall.gameObject, "levelName", HallScene.SceneName).OnLoadLevel);
+                Build.LoadLevelButton(canvas, panel + "/MenuBtn", "Menu", MineMenuScene.SceneName);
+                Build.LoadLevelButton(canvas, panel + "/HallBtn", "Hall", HallScene.SceneName);
             }
 
             GameObject mgr = Build.Root("GameManager");

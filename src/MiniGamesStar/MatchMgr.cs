@@ -427,17 +427,25 @@ namespace MiniGamesStar
             _mySequence.AppendInterval(0.3f);
             _mySequence.AppendCallback(() => {
                 _isShuffling = false;
-                if (DoGameOver())
-                {
-                    StartCoroutine(BonusScore(0));
-                    ClearFile(true);
-                }
-                else
-                {
-                    SaveFile();
-                    IsPauseMatch = false;
-                }
+                EndOrSave();
             });        
+        }
+
+        /// <summary>
+        /// After an item changes the board: the level ends with its bonus, or the board is saved.
+        /// </summary>
+        void EndOrSave()
+        {
+            if (DoGameOver())
+            {
+                StartCoroutine(BonusScore(0));
+                ClearFile(true);
+            }
+            else
+            {
+                SaveFile();
+                IsPauseMatch = false;
+            }
         }
         #endregion
 
@@ -507,16 +515,7 @@ namespace MiniGamesStar
             _starNeedChangeColor.SetSprite(ModuleStar.Instance.ListSpriteDefault[(int)starType]);
             _starNeedChangeColor.ItemType = starType;
             ClearHint();
-            if (DoGameOver())
-            {
-                StartCoroutine(BonusScore(0));
-                ClearFile(true);
-            }
-            else
-            {
-                SaveFile();
-                IsPauseMatch = false;
-            }
+            EndOrSave();
         }
         #endregion
 
