@@ -9,9 +9,10 @@ public class AppMgr : EventNode
 
     private string _externalResPath = string.Empty;
 
-    public string InnerResPathUrl { get { return "jar://" + _innerResPath; } }
+    // Android's streamingAssetsPath is already a jar:file:// URL; other paths are plain folders.
+    public string InnerResPathUrl { get { return _innerResPath.Contains("://") ? _innerResPath : "file://" + _innerResPath; } }
 
-    public string ExternalResPathUrl { get { return "jar://" + _externalResPath; } }
+    public string ExternalResPathUrl { get { return "file://" + _externalResPath; } }
 
     void Awake()
     {

@@ -66,6 +66,7 @@ public class HttpPost : MonoBehaviour{
             callback(getData.text);
             Debug.Log(getData.text);
         }
+        getData.Dispose();
     }
     IEnumerator SendPost(string _url,WWWForm _wForm) {
 

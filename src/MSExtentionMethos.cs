@@ -96,7 +96,7 @@ public static class MSExtentionMethos
 		         float ta = topC.a; 
 		         float ba = 1.0f-topC.a; 
 		         float resultA = ta + ba * bot.a; 
-		         Color resultColor = (topC * ta + bot * bot.a * ba) / resultA; 
+		         Color resultColor = resultA > 0 ? (topC * ta + bot * bot.a * ba) / resultA : bot; 
 		         resultColor.a = resultA; 
 		         result[j] = resultColor; 
 		      }  

@@ -30,8 +30,11 @@ public class PlayerData
             ScoreAmount newScore = new ScoreAmount();
             newScore.index = index;
             newScore.amount = amount;
-            // Insert accepts an index no greater than Count, so modes are first recorded in order
-            // 0, 1, 2.
+            // Modes not yet recorded before this one get an empty entry, so each sits at its index.
+            while (scores.Count < index)
+            {
+                scores.Add(new ScoreAmount { index = scores.Count });
+            }
             scores.Insert(index, newScore);  
         }
     }

@@ -65,6 +65,9 @@ public class PlayerState : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 }

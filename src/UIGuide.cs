@@ -13,6 +13,8 @@ public class UIGuide : MonoBehaviour
 
     private void OnEnable()
     {
+        DOTween.Kill(_transLine);
+        DOTween.Kill(_transHand);
         _transLine.eulerAngles = Vector3.back * 30;
         _transLine.DOLocalRotate(Vector3.forward * 30, 2).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         _transHand.localPosition = Vector3.left * 1.4f;

@@ -309,12 +309,22 @@ namespace Games.Tests
             AudioSource music = App.Find("GameMgr/MusicSource").GetComponent<AudioSource>();
             EventMgr.Instance.SendEvent(EventDefine.Sound_UIBtnClick_Normal);
             Resources.Load<AudioClip>("Sound/applause").length = 0.5f;
+            Resources.Load<AudioClip>("Sound/gameover").length = 1f;
+            Resources.Load<AudioClip>("Sound/select").length = 0.5f;
             SoundMgr.PlayMusicOrder(new[] { SoundDefine.Star_Bg_GuZhang, SoundDefine.Star_Bg_GameOver });
             App.Step(5);
             Assert.Equal("button_start", sound.lastPlayed.name);
             Assert.Equal("applause", music.lastPlayed.name);
             App.Wait(1.1f);
             Assert.Equal("gameover", music.lastPlayed.name);
+            // The list goes round; a track outside it, played on repeat, replays itself.
+            App.Wait(0.5f);
+            Assert.Equal("applause", music.lastPlayed.name);
+            App.Wait(0.5f);
+            Assert.Equal("gameover", music.lastPlayed.name);
+            SoundMgr.PlayMusic(SoundDefine.Star_Select);
+            App.Wait(0.6f);
+            Assert.True(music.isPlaying && music.lastPlayed.name == "select");
             // Volumes snap; only Sound_SaveVolume keeps them.
             SoundMgr.Instance.HandlerEvent(EventDefine.Sound_ModifySoundVolume, 0.97f);
             SoundMgr.Instance.HandlerEvent(EventDefine.Sound_ModifyMusicVolume, 0.03f);

@@ -193,10 +193,13 @@ namespace Games.Tests
             Mono b = new GameObject("b").AddComponent<Mono>();
             Assert.Same(a, Mono.Instance);
             Assert.Single(EngineLoop.Errors);
+            UnityEngine.Object.Destroy(b.gameObject);
+            EngineLoop.Step(0.02f);
+            Assert.Same(a, Mono.Instance);
             UnityEngine.Object.Destroy(a.gameObject);
             EngineLoop.Step(0.02f);
             Assert.Null(Mono.Instance);
-            Assert.Equal("awake awake update update clear", string.Join(" ", Mono.Calls));
+            Assert.Equal("awake awake update update clear update clear", string.Join(" ", Mono.Calls));
         }
 
         [Serializable]
@@ -254,11 +257,16 @@ namespace Games.Tests
         public void BundlesLoadFromTheAppPathsPreferringADownloadedCopy()
         {
             AppMgr app = new GameObject("app").AddComponent<AppMgr>();
-            Assert.Equal("jar://" + Application.streamingAssetsPath, app.InnerResPathUrl);
-            var inner = new WWWRequestInfo("applause", true);
+            Assert.Equal("file://" + Application.streamingAssetsPath, app.InnerResPathUrl);
+            var inner = new WWWRequestInfo("applause", true, false);
+            UnityEngine.Object loaded = null;
+            inner.AddLoadListener(asset => loaded = asset);
             inner.DoLoad();
             Assert.Equal(app.InnerResPathUrl + "/AbPrefab/Android/applause", inner.www.url);
             Assert.Null(inner.www.error);
+            new GameObject("res").AddComponent<ResMgr>();
+            inner.OnLoadResfinish();
+            Assert.Equal("applause", loaded.name);
             string copy = Application.persistentDataPath + "/YF/AbPrefab/Android/applause";
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.WriteAllText(copy, "");

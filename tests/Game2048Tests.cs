@@ -163,6 +163,8 @@ namespace Games.Tests
         {
             App.StartGame(E_SceneType.Game2048);
             Assert.Equal("0", Label("BestScoreLabel"));
+            // A mode past the next one gets its own place.
+            PlayerState.Instance.AddScore(2, 64);
             Swipe(MoveDir.UP);
             string score = Label("CurrentScoreLabel");
             App.Key(KeyCode.L);
@@ -174,6 +176,7 @@ namespace Games.Tests
             App.Wait(1f);
             Assert.Equal("0", Label("CurrentScoreLabel"));
             Assert.Equal(score, Label("BestScoreLabel"));
+            Assert.Equal(64, GameSerializer.Instance.GetElement<PlayerData>("playerData2048").scores[2].amount);
         }
 
         [Fact]

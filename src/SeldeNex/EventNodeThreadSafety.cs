@@ -42,22 +42,23 @@ namespace SeldeNex
                     if (tmpPack.AddOrRemove) AddEventListenerNow(tmpPack.Id, tmpPack.Listener);
                     else RemoveEventListenerNow(tmpPack.Id, tmpPack.Listener);
                 }
-            }
 
-            // Handlers run while QueueSend is locked. A SendEvent made by a handler on the main
-            // thread re-enters the lock and is handled in the same loop, while a worker thread's
-            // SendEvent blocks until the loop ends.
-            lock (QueueSend)
-            {
-                while (QueueSend.Count > 0)
+                // Handlers run while both queues are locked, so no worker thread can queue a listener
+                // between the two drains. A SendEvent made by a handler on the main
+                // thread re-enters the lock and is handled in the same loop, while a worker thread's
+                // SendEvent blocks until the loop ends.
+                lock (QueueSend)
                 {
-                    var tmpPack = QueueSend.Dequeue();
-                    if (tmpPack == null)
-                        continue;
+                    while (QueueSend.Count > 0)
+                    {
+                        var tmpPack = QueueSend.Dequeue();
+                        if (tmpPack == null)
+                            continue;
 
-                    // The consumed result is discarded; nothing reports back to the sending
-                    // thread.
-                    DispatchEvent(tmpPack.Id, tmpPack.Param1, tmpPack.Param2);
+                        // The consumed result is discarded; nothing reports back to the sending
+                        // thread.
+                        DispatchEvent(tmpPack.Id, tmpPack.Param1, tmpPack.Param2);
+                    }
                 }
             }
         }
@@ -195,8 +196,14 @@ namespace SeldeNex
         public virtual void OnApplicationQuit()
         {
             DicListeners.Clear();
-            QueueListenerToUpdate.Clear();
-            QueueSend.Clear();
+            lock (QueueListenerToUpdate)
+            {
+                QueueListenerToUpdate.Clear();
+            }
+            lock (QueueSend)
+            {
+                QueueSend.Clear();
+            }
         }
 
         #region Struct

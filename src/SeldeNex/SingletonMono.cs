@@ -1,6 +1,6 @@
 /*
  * Gives a MonoBehaviour subclass a static Instance that is claimed in the constructor, before
- * Awake, and cleared in OnDestroy after OnClear runs. Subclasses hook OnAwake, OnStart and
+ * Awake, and cleared when that component is destroyed, after OnClear runs. Subclasses hook OnAwake, OnStart and
  * OnUpdate because the Unity message methods here are private.
  */
 using UnityEngine;
@@ -57,7 +57,10 @@ namespace SeldeNex
         private void OnDestroy()
         {
             OnClear();
-            SingletonMono<T>._instance = null;
+            if (SingletonMono<T>._instance == this)
+            {
+                SingletonMono<T>._instance = null;
+            }
         }
         #endregion
 

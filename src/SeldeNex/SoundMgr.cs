@@ -152,8 +152,7 @@ namespace SeldeNex
         protected static PlayMode musicMode = PlayMode.Repeat;//背景音乐播放方式
         protected static List<int> backgroundMusicOrder;//音乐播放的数组
         /// <summary>
-        /// Index into backgroundMusicOrder used by SetNextPlay; Repeat replays the entry at this
-        /// index.
+        /// Index into backgroundMusicOrder used by SetNextPlay; Repeat replays curMusic instead.
         /// </summary>
         protected static int orderIndex = 0;//列表背景音乐播放的进度
 
@@ -432,6 +431,7 @@ namespace SeldeNex
             {
                 if (action != null)
                     action(source, audioClipBuffer[soundID], isLoop);
+                return;
             }
 
 
@@ -598,7 +598,7 @@ namespace SeldeNex
                 gameObjectAudioSource.loop = isLoop;
                 gameObjectAudioSource.Play();
             }
-            else
+            else if (clipObject != null)
             {
                 AudioClip clip = (clipObject as GameObject).GetComponent<AudioSource>().clip;
                 if (clip != null)
@@ -638,10 +638,11 @@ namespace SeldeNex
         public static void PlayMusic(int soundID, PlayMode mode = PlayMode.Repeat)
         {
             // Returns early only when the same ID and the same mode are already playing; otherwise
-            // the order list is reset and the clip is loaded again.
+            // the clip is loaded again, and an ID outside the order list starts a new list.
             if (curMusic == soundID && musicMode == mode && defaultMusicSource.isPlaying) { return; }
 
-            backgroundMusicOrder.Clear();
+            if (!backgroundMusicOrder.Contains(soundID))
+                backgroundMusicOrder.Clear();
             SoundMgr.curMusic = soundID;
             SoundMgr.musicMode = mode;
             LoadAudioClip(soundID, PlayMusicByObject);
@@ -693,8 +694,8 @@ namespace SeldeNex
             if (clipObject is AudioClip)
             {
                 defaultMusicSource = MyPlaySound(defaultMusicSource, clipObject as AudioClip, musicVolume);
-                // Records the ID in the order list if it is absent, which Repeat relies on after
-                // PlayMusic has cleared the list.
+                // Records the ID in the order list if it is absent, as after PlayMusic has started a
+                // new list.
                 if (!backgroundMusicOrder.Contains(soundID))
                 {
                     backgroundMusicOrder.Add(soundID);
@@ -703,10 +704,10 @@ namespace SeldeNex
                 //注册定时器通知下一次音乐播放(根据当前音乐时间，这样就不用去减去音乐渐变时间了，会和交替时间相同一起减掉)
                 PrepareForNextPlay((uint)((int)((clipObject as AudioClip).length * 1000) + defaultBackgroundInterval));
             }
-            else
+            else if (clipObject != null)
             {
                 // The prefab branch plays and schedules the same way but does not record the ID in
-                // the order list.
+                // the order list; a failed load (null) plays nothing.
                 AudioClip clip = (clipObject as GameObject).GetComponent<AudioSource>().clip;
                 if (clip != null)
                 {
@@ -736,7 +737,7 @@ namespace SeldeNex
                 case PlayMode.Single:
                     break;
                 case PlayMode.Repeat:
-                    PlayMusic(backgroundMusicOrder[orderIndex], musicMode);
+                    PlayMusic(curMusic, musicMode);
                     break;
                 case PlayMode.Order:
                     {

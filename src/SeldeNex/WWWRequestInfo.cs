@@ -35,6 +35,11 @@ namespace SeldeNex
         /// </summary>
         public Dictionary<string, List<Action<UnityEngine.Object>>> DicFinishListener = new Dictionary<string, List<Action<UnityEngine.Object>>>();
 
+        /// <summary>
+        /// Asset names still loading from the bundle; the last one to finish unloads it.
+        /// </summary>
+        private int _asyncLoading;
+
         public WWWRequestInfo(string abName, bool isKeepInMemory, bool async = true)
         {
             // The existence check uses the local persistentDataPath path, while the request URL is
@@ -120,6 +125,7 @@ namespace SeldeNex
             {
                 if (_isAsync)
                 {
+                    _asyncLoading = DicFinishListener.Count;
                     var enumerator = DicFinishListener.GetEnumerator();
                     while (enumerator.MoveNext())
                     {
@@ -189,7 +195,10 @@ namespace SeldeNex
             }
 
             abRequest = null;
-            ab.Unload(false);
+            if (--_asyncLoading == 0)
+            {
+                ab.Unload(false);
+            }
         }
 
         /// <summary>
@@ -201,10 +210,15 @@ namespace SeldeNex
         {
             // Listeners are kept per asset name inside the bundle, so one bundle can serve several
             // names. A null listener is dropped, and a listener already registered for the same
-            // name is not added twice, so it is called at most once per load.
+            // name is not added twice, so it is called at most once per load. With no name, the
+            // listener waits for the bundle's own name.
             if (loadListener == null)
             {
                 return;
+            }
+            if (assetName == null)
+            {
+                assetName = AssetName;
             }
 
             List<Action<UnityEngine.Object>> listeners;

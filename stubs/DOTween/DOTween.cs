@@ -53,6 +53,21 @@ namespace DG.Tweening
             _active.Clear();
         }
 
+        // Kills the tweens of one target without firing callbacks; returns how many.
+        public static int Kill(object targetOrId)
+        {
+            int killed = 0;
+            foreach (Tween t in _active)
+            {
+                if (!t.Killed && Equals(t.Target, targetOrId))
+                {
+                    t.Killed = true;
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         public static Sequence Sequence()
         {
             return new Sequence();

@@ -232,7 +232,7 @@ namespace UnityEngine
     }
 
     /// <summary>http(s) is fetched on a background task (no request when internetReachability is
-    /// NotReachable); file://, jar:// and plain paths are read at once.</summary>
+    /// NotReachable); file://, jar:file:// and plain paths are read at once.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -258,7 +258,7 @@ namespace UnityEngine
                 return;
             }
             string path = url;
-            foreach (string prefix in new[] { "jar:file://", "file://", "jar://" })
+            foreach (string prefix in new[] { "jar:file://", "file://" })
             {
                 if (path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 {
