@@ -173,7 +173,7 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
             GameObject.Find("Tutorial").GetComponent<ValriTec.UIScreenDisplay>().Hide();
             removedTutorial = true;
         }
-        _labelTime.text = string.Format("{0:00}:{1:00}", Mathf.Floor(currentGameTime / 60), currentGameTime % 60);
+        _labelTime.text = string.Format("{0:00}:{1:00}", Mathf.Floor(currentGameTime / 60), Mathf.Floor(currentGameTime % 60));
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -296,7 +296,7 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
                 return;
             }
 
-            if (spawnedTiles.Count < totalCells)
+            if (spawnedTiles.Count < totalCells || CanMerge())
             {
                 stateMachine.ProcessTriggerEvent(GameManagerStateTran.SPAWN);
             }
@@ -308,6 +308,26 @@ public class GameMgr2048 : MonoBehaviour, IDragHandler
         currentDir = MoveDir.NONE;
     }
 
+
+    /// <summary>
+    /// 满格时是否还有相邻的相同数字
+    /// </summary>
+    bool CanMerge()
+    {
+        for (int col = 0; col < tilePositions.GetLength(0); col++)
+        {
+            for (int row = 0; row < tilePositions.GetLength(1); row++)
+            {
+                int amount = GetTile(col, row).tileAmount;
+                if ((col + 1 < tilePositions.GetLength(0) && GetTile(col + 1, row).tileAmount == amount)
+                    || (row + 1 < tilePositions.GetLength(1) && GetTile(col, row + 1).tileAmount == amount))
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
 
     void OnWinIn()
     {

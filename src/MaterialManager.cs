@@ -18,9 +18,9 @@ public class MaterialManager : MonoBehaviour
         int val = 2;
         int i = 0;
 
-        // Keys run 2 to 2048, so GetMaterial throws for 4096; with three materials, 16 gets index
-        // 3 % 3 = 0 and the colours repeat.
-        while (val < 4096)
+        // Keys run 2 to 131072, the largest tile a 4x4 board can reach; with three materials, 16
+        // gets index 3 % 3 = 0 and the colours repeat.
+        while (val <= 131072)
         {
             hashed.Add(val, materials[i % materials.Count]);
             val *= 2;

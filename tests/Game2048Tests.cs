@@ -201,13 +201,19 @@ namespace Games.Tests
         {
             App.StartGame(E_SceneType.Game2048);
             MoveDir[] dirs = { MoveDir.LEFT, MoveDir.DOWN, MoveDir.RIGHT, MoveDir.UP };
-            for (int i = 0; i < 80 && !Showing("GameOverPanel"); i++)
+            for (int i = 0; i < 80 && Tiles().Count < 16; i++)
             {
                 // Amounts distinct along the swipe's lines never merge, so the board fills up.
                 bool across = dirs[i % 4] == MoveDir.LEFT || dirs[i % 4] == MoveDir.RIGHT;
                 Tiles().ForEach(t => t.tileAmount = 2 << (across ? t.currentCol : t.currentRow));
                 Swipe(dirs[i % 4]);
             }
+            // Full, a side swipe merges nothing, but the columns still could.
+            Tiles().ForEach(t => t.tileAmount = 2 << t.currentCol);
+            Swipe(MoveDir.LEFT);
+            Assert.False(Showing("GameOverPanel"));
+            Tiles().ForEach(t => t.tileAmount = 2 << (t.currentCol + t.currentRow) % 2);
+            Swipe(MoveDir.LEFT);
             Assert.True(Showing("GameOverPanel"));
             Assert.Equal(16, Tiles().Count);
             Assert.Equal(Label("CurrentScoreLabel"), Saved().ToString());
