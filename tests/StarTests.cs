@@ -182,6 +182,8 @@ namespace Games.Tests
             TapStar(4, 1);
             Assert.False(Marked(0, 0) || Marked(1, 0));
             Assert.True(Marked(4, 0) && Marked(4, 1));
+            // The new marks reuse two of the three borders given back.
+            Assert.Single(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == "wBorder");
             Assert.Equal("2 连消 20 分", Text("Star_Game/LabeMatchTip"));
             TapStar(4, 0);
             App.Wait(3);

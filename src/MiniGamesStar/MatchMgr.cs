@@ -401,7 +401,7 @@ namespace MiniGamesStar
                 int point1 = s1.Point;
                 Vector3 pos1 = s1.transform.localPosition;
 
-                int index = UnityEngine.Random.Range(1, t - 1);
+                int index = UnityEngine.Random.Range(1, t);
                 StarItem s2 = ListStars[index];
                 int point2 = s2.Point;
                 Vector3 pos2 = s2.transform.localPosition;
@@ -480,7 +480,7 @@ namespace MiniGamesStar
                 }
                 if (selectItem == null)
                 {
-                    selectItem = ListStars[UnityEngine.Random.Range(0, ListStars.Count - 1)];
+                    selectItem = ListStars[UnityEngine.Random.Range(0, ListStars.Count)];
                 }
                 _changeColor.Show(selectItem);
                 _starNeedChangeColor = selectItem;
@@ -550,7 +550,7 @@ namespace MiniGamesStar
                     }
                     if (selectItem == null)
                     {
-                        selectItem = ListStars[UnityEngine.Random.Range(0, ListStars.Count - 1)];
+                        selectItem = ListStars[UnityEngine.Random.Range(0, ListStars.Count)];
                     }
                     _hammer.Show(selectItem);
                     _starNeedHammer = selectItem;

@@ -291,7 +291,7 @@ namespace MiniGamesStar
         public GameObject GetWhiteSelectedBorder()
         {
             GameObject obj = null;
-            if (_whiteBorderPool.Count > 0 && obj != null)
+            if (_whiteBorderPool.Count > 0)
                 return _whiteBorderPool.Dequeue();
 
             obj = new GameObject("wBorder");
