@@ -192,7 +192,7 @@ namespace MiniGamesBall
                 int max = (i + 1) * this.colorStep;
                 if (count < max)
                 {
-                    return Color.Lerp(this.colors[i], this.colors[i + 1], (float)count / (float)this.colorStep);
+                    return Color.Lerp(this.colors[i], this.colors[i + 1], (float)(count - i * this.colorStep) / (float)this.colorStep);
                 }
             }
             return this.colors[this.colors.Length - 1];

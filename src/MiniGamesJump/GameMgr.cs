@@ -692,6 +692,7 @@ namespace MiniGamesJump
 			if(Time.time - this._vedeoShowTimeStamp >120f)
 			{
 				SDKConroller.Instance.ShowPopupAdOrVideo(false, null, null);
+				this._vedeoShowTimeStamp = Time.time;
 			}
         }
 

@@ -77,7 +77,7 @@ namespace MiniGamesJump
 
                 if (_sequenceArriveCenter != null)
                 {
-                    _sequenceArriveCenter.Pause();
+                    _sequenceArriveCenter.Kill();
                 }
 
                 _sequenceArriveCenter = DOTween.Sequence()

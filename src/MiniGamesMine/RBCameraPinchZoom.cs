@@ -70,6 +70,15 @@ public class RBCameraPinchZoom : MonoBehaviour
 			
 			if(Input.touchCount == 2)
 			{
+				// A finger lifted from a pinch leaves the other one to pan on from where it is.
+				if(Input.GetTouch(0).phase == TouchPhase.Ended)
+				{
+					startDrag = Input.GetTouch(1).position;
+				}
+				else if(Input.GetTouch(1).phase == TouchPhase.Ended)
+				{
+					startDrag = Input.GetTouch(0).position;
+				}
 				//store both touches.
 				if(Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved)
 				{

@@ -45,6 +45,12 @@ namespace DG.Tweening
             _playing = false;
         }
 
+        // Stops for good without firing callbacks.
+        public void Kill()
+        {
+            Killed = true;
+        }
+
         public bool IsPlaying()
         {
             return !Killed && _playing && !Completed;
