@@ -103,7 +103,8 @@ namespace MiniGamesBall
 
                 float r = shape.R;
 
-                float randomx = Random.Range(posX + r, w * (i + 1) - r);
+                // A slot narrower than the shape puts it right after the previous one.
+                float randomx = Random.Range(posX + r, Mathf.Max(posX + r, w * (i + 1) - r));
 
                 posX = randomx + r;
                 /// local position
