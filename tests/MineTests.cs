@@ -235,6 +235,16 @@ namespace Games.Tests
             Assert.Equal(10f, Cam.orthographicSize, 3);
             Pinch(10, 70);
             Assert.Equal(3f, Cam.orthographicSize, 3);
+            // One finger lifted from a pinch pans by its own movement alone.
+            Vector3 before = Cam.transform.position;
+            var a = new Touch { fingerId = 0, position = new Vector2(300, 640), phase = TouchPhase.Ended };
+            var b = new Touch { fingerId = 1, position = new Vector2(400, 640), phase = TouchPhase.Moved };
+            Input.SetTouches(a, b);
+            App.Step();
+            b.position += new Vector2(-80, 0);
+            Input.SetTouches(b);
+            App.Step();
+            Assert.Equal(before.x + 1f, Cam.transform.position.x, 3);
             Assert.Empty(EngineLoop.Errors);
         }
 
