@@ -55,7 +55,7 @@ public class GameMgr : MonoBehaviour
         Application.runInBackground = true;
         Application.targetFrameRate = 60;
         QualitySettings.vSyncCount = 0;
-        Screen.sleepTimeout = -1;//SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         GameObject.DontDestroyOnLoad(gameObject);
 
 
@@ -91,7 +91,7 @@ public class GameMgr : MonoBehaviour
         AddPreLoadPackages();
         UIConfig.defaultFont = "minijz";
         FontManager.RegisterFont(FontManager.GetFont("agencyb"), "Agency FB Bold");
-        GRoot.inst.SetContentScaleFactor(720, 1280, UIContentScaler.ScreenMatchMode.MatchHeight);
+        GRoot.inst.SetContentScaleFactor(DefineGame.DESIGN_WIDTH, DefineGame.DESIGN_HEIGHT, UIContentScaler.ScreenMatchMode.MatchHeight);
         GRoot.inst.soundVolume = SoundMgr.Sound == true ? 1 : 0;
     }
 
