@@ -309,7 +309,7 @@ public class SDKManager : MonoBehaviour
     IEnumerator AutoShowBanner(float changeTime, int adPosition)
     {
         // A non-positive interval falls back to 25 seconds, so ShowBanner(0) refreshes every 25 s,
-        // while GoToHall's ShowBanner(30, 8) uses 30 s.
+        // while GoToHall's ShowBanner(30, BOTTOM_CENTER) uses 30 s.
         if (changeTime <= 0)
             changeTime = 25;
         // IsShowAdmob is re-read on each pass, so setting it false ends the loop after the current
@@ -449,7 +449,7 @@ public class SDKManager : MonoBehaviour
         Debug.Log("显示主页类型： " + startUpType);
         SceneMgr.Instance.LoadSceneAsync(E_SceneType.Hall, true);
         // Starts the 30-second banner refresh loop and replaces any loop already running.
-        ShowBanner(30, 8);
+        ShowBanner(30, global::admob.AdPosition.BOTTOM_CENTER);
     }
 
     #endregion 场景操作
