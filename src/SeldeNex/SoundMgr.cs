@@ -177,12 +177,12 @@ namespace SeldeNex
                     }
                 case EventDefine.Sound_ModifySoundVolume:
                     {
-                        MotitySoundVolume((float)param1);
+                        ModifySoundVolume((float)param1);
                         break;
                     }
                 case EventDefine.Sound_ModifyMusicVolume:
                     {
-                        MotityMusicVolume((float)param1);
+                        ModifyMusicVolume((float)param1);
                         break;
                     }
                 case EventDefine.Sound_SaveVolume:
@@ -345,7 +345,7 @@ namespace SeldeNex
         /// 调节音效音量
         /// </summary>
         /// <param name="volume"></param>
-        static void MotitySoundVolume(float volume)
+        static void ModifySoundVolume(float volume)
         {
             SoundVolume = volume;
         }
@@ -353,7 +353,7 @@ namespace SeldeNex
         /// 调节音乐音量
         /// </summary>
         /// <param name="volume"></param>
-        static void MotityMusicVolume(float volume)
+        static void ModifyMusicVolume(float volume)
         {
             MusicVolume = volume;
         }
