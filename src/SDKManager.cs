@@ -83,8 +83,8 @@ public class SDKManager : MonoBehaviour
         if (QuitPanelPrefab != null)
         {
             // Parenting the panel to the manager ties its lifetime to this persistent object.
-            var o = Instantiate(QuitPanelPrefab);
-            o.transform.SetParent(transform);
+            var quitPanel = Instantiate(QuitPanelPrefab);
+            quitPanel.transform.SetParent(transform);
         }
         CreateSDK();
     }
@@ -388,8 +388,8 @@ public class SDKManager : MonoBehaviour
             // Range(0, 100) returns 0..99, so the values 0..29 give a 30% chance of a video. If
             // the previous full-screen ad was a video, this path always falls to the interstitial,
             // so two random videos never come back to back.
-            var value = UnityEngine.Random.Range(0, 100) < 30;
-            if (value && !preFullIsViedo)
+            var pickVideo = UnityEngine.Random.Range(0, 100) < 30;
+            if (pickVideo && !preFullIsViedo)
             {
                 preFullIsViedo = true;
                 ShowRewardedVideo();
