@@ -198,7 +198,7 @@ namespace SeldeNex
         {
             get
             {
-                return (int)0;
+                return 0;
             }
         }
         #endregion
