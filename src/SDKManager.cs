@@ -377,10 +377,10 @@ public class SDKManager : MonoBehaviour
     public void ShowFullBanner(bool isVideo, Action<string, string> callBack = null)
     {
         // An explicit video request always shows a rewarded video and records that in
-        // preFullIsViedo.
+        // preFullIsVideo.
         if (isVideo)//播放激励视频
         {
-            preFullIsViedo = true;
+            preFullIsVideo = true;
             ShowRewardedVideo();
         }
         else//播放插屏广告
@@ -389,20 +389,20 @@ public class SDKManager : MonoBehaviour
             // the previous full-screen ad was a video, this path always falls to the interstitial,
             // so two random videos never come back to back.
             var pickVideo = UnityEngine.Random.Range(0, 100) < 30;
-            if (pickVideo && !preFullIsViedo)
+            if (pickVideo && !preFullIsVideo)
             {
-                preFullIsViedo = true;
+                preFullIsVideo = true;
                 ShowRewardedVideo();
             }
             else
             {
-                preFullIsViedo = false;
+                preFullIsVideo = false;
                 ShowInterstitial();
             }
         }
     }
 
-    private bool preFullIsViedo;
+    private bool preFullIsVideo;
 
     /// <summary>
     /// 显示第三方全屏
