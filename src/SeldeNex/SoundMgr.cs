@@ -232,17 +232,17 @@ namespace SeldeNex
         {
             _dicSoundName = new Dictionary<int, string>();
 
-            _dicSoundName.Add(2002, "pop_star");
-            _dicSoundName.Add(1002, "gameover");
-            _dicSoundName.Add(1001, "applause");
-            _dicSoundName.Add(2001, "button_start");
-            _dicSoundName.Add(2003, "select");
+            _dicSoundName.Add(SoundDefine.Star_PopStar, "pop_star");
+            _dicSoundName.Add(SoundDefine.Star_Bg_GameOver, "gameover");
+            _dicSoundName.Add(SoundDefine.Star_Bg_GuZhang, "applause");
+            _dicSoundName.Add(SoundDefine.Star_ClickButton, "button_start");
+            _dicSoundName.Add(SoundDefine.Star_Select, "select");
 
-            _dicSoundName.Add(2005, "JumpArrive");
-            _dicSoundName.Add(2006, "JumpArriveNormal");
-            _dicSoundName.Add(2007, "JumpDead");
-            _dicSoundName.Add(2008, "JumpDunXia");
-            _dicSoundName.Add(2004, "JumpStart");
+            _dicSoundName.Add(SoundDefine.Jump_ArriveCenter, "JumpArrive");
+            _dicSoundName.Add(SoundDefine.Jump_ArriveNormal, "JumpArriveNormal");
+            _dicSoundName.Add(SoundDefine.Jump_Dead, "JumpDead");
+            _dicSoundName.Add(SoundDefine.Jump_DunXia, "JumpDunXia");
+            _dicSoundName.Add(SoundDefine.Jump_Start, "JumpStart");
         }
 
         /// <summary>
@@ -524,8 +524,8 @@ namespace SeldeNex
 
         private static void UIBtnClickNormal()
         {
-            // 2001 maps to "button_start" in _dicSoundName.
-            PlaySoundByID(2001);
+            // Star_ClickButton maps to "button_start" in _dicSoundName.
+            PlaySoundByID(SoundDefine.Star_ClickButton);
         }
 
 
