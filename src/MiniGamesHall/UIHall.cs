@@ -118,15 +118,15 @@ namespace MiniGamesHall
             // instead.
             _dpList.onValueChanged.AddListener(OnDropDownListValChanged);
 
-            Button btnItemWullGo = transform.Find("Scroll View/Viewport/Content/ButtonJump").GetComponent<Button>();
-            btnItemWullGo.onClick.AddListener(() => OnItemClick("jump"));
+            Button btnItemJump = transform.Find("Scroll View/Viewport/Content/ButtonJump").GetComponent<Button>();
+            btnItemJump.onClick.AddListener(() => OnItemClick("jump"));
             // SecondUI startup hides this jump entry; the back button below is shown in that mode
             // instead, reopening the first panel.
-            if (SDKManager.Instance.StartUp == E_StartUpType.SecondUI) btnItemWullGo.gameObject.SetActive(false);
+            if (SDKManager.Instance.StartUp == E_StartUpType.SecondUI) btnItemJump.gameObject.SetActive(false);
 
             //飞刀
-            Button btnItemHorn = transform.Find("Scroll View/Viewport/Content/ButtonKnife").GetComponent<Button>();
-            btnItemHorn.onClick.AddListener(() => OnItemClick("knife"));
+            Button btnItemKnife = transform.Find("Scroll View/Viewport/Content/ButtonKnife").GetComponent<Button>();
+            btnItemKnife.onClick.AddListener(() => OnItemClick("knife"));
 
             //天气套圈
             Button btnItemCircleWeather = transform.Find("Scroll View/Viewport/Content/ButtonTQWZ").GetComponent<Button>();
@@ -140,8 +140,8 @@ namespace MiniGamesHall
             Button btnItem2048 = transform.Find("Scroll View/Viewport/Content/Button2048").GetComponent<Button>();
             btnItem2048.onClick.AddListener(() => OnItemClick("2048"));
 
-            Button btnItem5b = transform.Find("Scroll View/Viewport/Content/ButtonStar").GetComponent<Button>();
-            btnItem5b.onClick.AddListener(() => OnItemClick("star"));
+            Button btnItemStar = transform.Find("Scroll View/Viewport/Content/ButtonStar").GetComponent<Button>();
+            btnItemStar.onClick.AddListener(() => OnItemClick("star"));
 
             //tower
             Button btnItemtower = transform.Find("Scroll View/Viewport/Content/ButtonTower").GetComponent<Button>();
@@ -159,8 +159,8 @@ namespace MiniGamesHall
             btnItemPuzzleBall.onClick.AddListener(() => OnItemClick("puzzleBall"));
 
 
-            Button btnItemPaiPaide = transform.Find("Scroll View/Viewport/Content/ButtonWaiting").GetComponent<Button>();
-            btnItemPaiPaide.onClick.AddListener(() => OnItemClick("waiting"));
+            Button btnItemWaiting = transform.Find("Scroll View/Viewport/Content/ButtonWaiting").GetComponent<Button>();
+            btnItemWaiting.onClick.AddListener(() => OnItemClick("waiting"));
 
             Button btnItemBack = transform.Find("Scroll View/Viewport/Content/ButtonBack").GetComponent<Button>();
             btnItemBack.onClick.AddListener(() =>
