@@ -131,7 +131,7 @@ namespace SeldeNex
                     {
                         // Each asset name gets its own coroutine, run on ResMgr's MonoBehaviour
                         // because this class cannot start coroutines itself.
-                        ResMgr.Instance.StartCoroutine(LoadAbSync(assetBundle, enumerator.Current.Key, enumerator.Current.Value, IsKeepInMemory));
+                        ResMgr.Instance.StartCoroutine(LoadAbAsync(assetBundle, enumerator.Current.Key, enumerator.Current.Value, IsKeepInMemory));
                     }
                 }
                 else
@@ -165,7 +165,7 @@ namespace SeldeNex
 
         }
 
-        private IEnumerator LoadAbSync(AssetBundle ab, string assetName, List<Action<UnityEngine.Object>> loadListener, bool isKeepInMemory)
+        private IEnumerator LoadAbAsync(AssetBundle ab, string assetName, List<Action<UnityEngine.Object>> loadListener, bool isKeepInMemory)
         {
             AbInfo abInfo = ResMgr.Instance.GetAbInfo(assetName);
             AssetBundleRequest abRequest = ab.LoadAssetAsync(abInfo.FullName);
