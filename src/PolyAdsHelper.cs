@@ -11,7 +11,7 @@ public class PolyAdsHelper : MonoBehaviour
 
     private static Action _handleFinished;
     private static Action _handleNotFinishClosed;
-    private static bool _hasFinsh = false;
+    private static bool _hasFinish = false;
     public static void Init()
     {
     }
@@ -129,7 +129,7 @@ public class PolyAdsHelper : MonoBehaviour
     /// 加载是否成功
     /// </summary>
     /// <returns></returns>
-    public static bool IsImterstitialReady()
+    public static bool IsInterstitialReady()
     {
         return false;
     }
