@@ -84,7 +84,7 @@ public class SdkBase
 
     }
 
-    public virtual void InitWifiAdParam(string appId, string secretId, string channelId, string bannerId, string interstotalId)
+    public virtual void InitWifiAdParam(string appId, string secretId, string channelId, string bannerId, string interstitialId)
     {
 
     }
