@@ -12,8 +12,7 @@ public class SaveMgr
             string filePath = string.Format("{0}/{1}.msg", Application.persistentDataPath, saveType.ToString());
             if (File.Exists(filePath))
             {
-                string tempStr = File.ReadAllText(filePath);
-                data = JsonUtility.FromJson<T>(tempStr);
+                data = JsonUtility.FromJson<T>(File.ReadAllText(filePath));
             }
             else
             {
@@ -39,8 +38,7 @@ public class SaveMgr
         try
         {
             string filePath = string.Format("{0}/{1}.msg", Application.persistentDataPath, saveType.ToString());
-            string tempStr = JsonUtility.ToJson(objClass);
-            File.WriteAllText(filePath, tempStr);
+            File.WriteAllText(filePath, JsonUtility.ToJson(objClass));
         }
         catch (System.Exception e)
         {

@@ -197,8 +197,7 @@ public class SDKConroller : MonoBehaviour
     /// <param name="dicVal"></param>
     public void RecordEventValue(DefineSdkEvent eventName, Dictionary<string, string> dicVal)
     {
-        AndroidJavaObject map = DicToMap(dicVal);
-        _sdkAPI.RecordEventData(eventName.ToString(), map);
+        _sdkAPI.RecordEventData(eventName.ToString(), DicToMap(dicVal));
     }
 
     /// <summary>
