@@ -77,7 +77,7 @@ namespace UnityEngine
             _gameObject.SendMessage(methodName, value);
         }
 
-        /// <summary>Per-frame physics work (rigidbodies), called before FixedUpdate's movement.</summary>
+        /// <summary>Per-frame physics work (rigidbodies), called after the FixedUpdate messages.</summary>
         internal virtual void PhysicsStep(float dt)
         {
         }
