@@ -240,7 +240,7 @@ namespace UnityEngine
         private byte[] _bytes;
         private string _error;
 
-        public WWW(string url) : this(url, (WWWForm)null)
+        public WWW(string url) : this(url, null)
         {
         }
 
