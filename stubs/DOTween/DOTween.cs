@@ -116,8 +116,7 @@ namespace DG.Tweening
         // One frame: tweens in the order they were made, so callbacks due together keep that order.
         private static void Update(float dt)
         {
-            Tween[] running = _active.ToArray();
-            foreach (Tween t in running)
+            foreach (Tween t in _active.ToArray())
             {
                 if (t.Killed || t.Parent != null)
                 {

@@ -25,8 +25,7 @@ namespace UnityEngine
         {
             get
             {
-                GameObject[] tagged = GameObject.FindGameObjectsWithTag("MainCamera");
-                foreach (GameObject go in tagged)
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
                 {
                     Camera camera = go.GetComponent<Camera>();
                     if (camera != null && camera.enabled)
