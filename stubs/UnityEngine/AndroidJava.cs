@@ -47,17 +47,17 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Record(methodName, args);
-            return Stand<T>(methodName);
+            return Result<T>(methodName);
         }
 
         public T GetStatic<T>(string fieldName)
         {
             Record(fieldName, null);
-            return Stand<T>(fieldName);
+            return Result<T>(fieldName);
         }
 
         // default(T), or a stand-in object for AndroidJavaObject results.
-        private T Stand<T>(string member)
+        private T Result<T>(string member)
         {
             if (typeof(T) == typeof(AndroidJavaObject))
             {
