@@ -141,14 +141,14 @@ namespace UnityEngine
                 _up[i] = _released[i];
                 _pressed[i] = _released[i] = false;
             }
-            Swap(_keysDown, _keysPressed);
+            MovePending(_keysDown, _keysPressed);
             for (int i = 0; i < _touches.Length; i++)
             {
                 _touches[i].deltaTime = Time.unscaledDeltaTime;
             }
         }
 
-        private static void Swap(HashSet<KeyCode> edge, HashSet<KeyCode> pending)
+        private static void MovePending(HashSet<KeyCode> edge, HashSet<KeyCode> pending)
         {
             edge.Clear();
             edge.UnionWith(pending);
