@@ -147,28 +147,28 @@ namespace UnityEngine
                     _done = _stack.Count == 0;
                     continue;
                 }
-                object y = top.Current;
-                if (y is IEnumerator)
+                object yielded = top.Current;
+                if (yielded is IEnumerator)
                 {
-                    _stack.Push((IEnumerator)y);
+                    _stack.Push((IEnumerator)yielded);
                     continue;
                 }
-                Wait(y);
+                Wait(yielded);
                 return;
             }
         }
 
-        private void Wait(object y)
+        private void Wait(object yielded)
         {
             _minFrame = EngineLoop.Frame + 1;
-            _endOfFrame = y is WaitForEndOfFrame;
+            _endOfFrame = yielded is WaitForEndOfFrame;
             if (_endOfFrame && !EngineLoop.InEndOfFrame)
             {
                 _minFrame = EngineLoop.Frame;
             }
-            _until = y is WaitForSeconds ? Time.time + ((WaitForSeconds)y)._seconds : float.MinValue;
-            _waitCoroutine = y as Coroutine;
-            _waitOperation = y as AsyncOperation;
+            _until = yielded is WaitForSeconds ? Time.time + ((WaitForSeconds)yielded)._seconds : float.MinValue;
+            _waitCoroutine = yielded as Coroutine;
+            _waitOperation = yielded as AsyncOperation;
         }
 
         private bool Ready(bool endOfFrame)
