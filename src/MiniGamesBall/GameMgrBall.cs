@@ -142,9 +142,9 @@ namespace MiniGamesBall
 
         public bool CheckGameOver()
         {
-            for (int index1 = 0; index1 < this.SpwanManager.Spwans.Count; index1++)
+            for (int row = 0; row < this.SpwanManager.Spwans.Count; row++)
             {
-                var shapes = this.SpwanManager.Spwans[index1].Shapes;
+                var shapes = this.SpwanManager.Spwans[row].Shapes;
                 for (int i = 0; shapes != null && i < shapes.Count; i++)
                 {
                     if (shapes[i] == null || !shapes[i].gameObject.activeSelf)
