@@ -48,17 +48,17 @@ namespace MiniGamesBall
             // The base call runs first, lowering Scores and adding a point.
             base.OnCollisionEnter2D(collision);
             Ball ball = collision.transform.GetComponent<Ball>();
-            Ball b = GameMgrBall.Instance.ObjectPoolManager.Get("Ball").GetComponent<Ball>();
+            Ball newBall = GameMgrBall.Instance.ObjectPoolManager.Get("Ball").GetComponent<Ball>();
             // The hitting ball and a new pooled ball leave from the same spot at cross speed, one
             // along dir and one mirrored on x; with the default (2, 2) they go up-right and
             // up-left.
             ball.SetDir(ball.transform.position, dir, true);
-            b.SetDir(ball.transform.position, new Vector2(-dir.x, dir.y), true);
+            newBall.SetDir(ball.transform.position, new Vector2(-dir.x, dir.y), true);
             GameMgrBall.Instance.ObjectPoolManager.ReturnItem(Type.ToString(), gameObject);
             // AddBall raises both the ball total and the pending-release count, and AddUsingBall
             // lets a replay return the new ball.
             GameMgrBall.Instance.AddBall();
-            GameMgrBall.Instance.AddUsingBall(b.gameObject);
+            GameMgrBall.Instance.AddUsingBall(newBall.gameObject);
             _sp.RemoveShape(this);
             _sp = null;
         }
