@@ -37,8 +37,7 @@ namespace MiniGamesBall
                 // Each frame the offset from origin is flipped and scaled by k times (1 - fric),
                 // about -0.89 by default, so a 0.08 push settles in about five frames before the
                 // snap below.
-                Vector3 a = (mOriginPosition - transform.position) * k + mOriginPosition;
-                mVelocity = a;
+                mVelocity = (mOriginPosition - transform.position) * k + mOriginPosition;
                 mVelocity = Vector3.Lerp(mVelocity, mOriginPosition, fric);
                 transform.position = mVelocity;
 
