@@ -119,8 +119,7 @@ namespace MiniGamesBall
                 return false;
             });
             bool isHaveCross = false;
-            var shapeType = SpwanTypes(ref isHaveCross);
-            spawnPoint.Spwan(shapeType, this);
+            spawnPoint.Spwan(SpwanTypes(ref isHaveCross), this);
         }
 
         ShapeType[] SpwanTypes(ref bool isHaveCross)
