@@ -10,7 +10,7 @@ namespace MiniGamesJump
         private Transform _resShadowUmbrella;
         private Transform _resShadowChair;
         private Transform _resShadowCup;
-        const int numreCreateShadow = 10;
+        const int NumPreCreateShadow = 10;
 
         private Dictionary<E_StageType, Queue<Transform>> _dicShadowPool;
 
@@ -44,11 +44,11 @@ namespace MiniGamesJump
             Queue<Transform> queue = null;
             if (!_dicShadowPool.TryGetValue(stageType, out queue))
             {
-                queue = new Queue<Transform>(numreCreateShadow);
+                queue = new Queue<Transform>(NumPreCreateShadow);
                 _dicShadowPool.Add(stageType, queue);
             }
 
-            for (int i = 0; i < numreCreateShadow; i++)
+            for (int i = 0; i < NumPreCreateShadow; i++)
             {
                 GameObject go = GameObject.Instantiate(goPrefab);
                 go.transform.SetParent(this.transform, false);
@@ -116,7 +116,7 @@ namespace MiniGamesJump
             Queue<Transform> queue = null;
             if (!_dicShadowPool.TryGetValue(ending, out queue))
             {
-                queue = new Queue<Transform>(numreCreateShadow);
+                queue = new Queue<Transform>(NumPreCreateShadow);
                 _dicShadowPool.Add(ending, queue);
             }
 
