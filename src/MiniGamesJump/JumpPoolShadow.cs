@@ -57,9 +57,9 @@ namespace MiniGamesJump
             }
         }
 
-        public Transform GetShadow(E_StageType stageType1)
+        public Transform GetShadow(E_StageType stageType)
         {
-            var key = ChangeType(stageType1);
+            var key = ChangeType(stageType);
             Transform transShadow = null;
             Queue<Transform> queue = null;
             _dicShadowPool.TryGetValue(key, out queue);
@@ -76,10 +76,10 @@ namespace MiniGamesJump
             return transShadow;
         }
 
-        private E_StageType ChangeType(E_StageType stageType1)
+        private E_StageType ChangeType(E_StageType stageType)
         {
             E_StageType key = E_StageType.CubeNormal;
-            switch (stageType1)
+            switch (stageType)
             {
                 case E_StageType.CubeNormal:
                 case E_StageType.CubeSpecial:
@@ -102,22 +102,22 @@ namespace MiniGamesJump
                     key = E_StageType.Cup;
                     break;
                 default:
-                    key = stageType1;
+                    key = stageType;
                     break;
             }
 
             return key;
         }
 
-        public void ReturnShadow(E_StageType stageType1, Transform transShadow)
+        public void ReturnShadow(E_StageType stageType, Transform transShadow)
         {
-            E_StageType ending = ChangeType(stageType1);
+            E_StageType key = ChangeType(stageType);
 
             Queue<Transform> queue = null;
-            if (!_dicShadowPool.TryGetValue(ending, out queue))
+            if (!_dicShadowPool.TryGetValue(key, out queue))
             {
                 queue = new Queue<Transform>(NumPreCreateShadow);
-                _dicShadowPool.Add(ending, queue);
+                _dicShadowPool.Add(key, queue);
             }
 
             transShadow.localScale = Vector3.one;
