@@ -12,7 +12,7 @@ namespace MiniGamesJump
     public class GameMgr : MonoBehaviour
     {
 	    //上次广告播放时间
-		float _vedeoShowTimeStamp = 0f;
+		float _videoShowTimeStamp = 0f;
         public JumpPlayer Player;
         public float MaxDistance = 2f;
         public Button ExitBtn;   
@@ -39,7 +39,7 @@ namespace MiniGamesJump
         private Material _matPlane;
 
         private Color[] _envColor;
-        private int _currentEveColor;
+        private int _currentEnvColor;
         
         private Transform _transTrailRoot;
         private Transform _transTrail;
@@ -68,7 +68,7 @@ namespace MiniGamesJump
         public bool IsGameOver = false;
 
         private float _startTime;
-        private Vector3 _camerPosOri;
+        private Vector3 _cameraPosOri;
 
         private bool _isUpdateScoreAnim = false;
         private float _scoreAnimStartTime;
@@ -79,7 +79,7 @@ namespace MiniGamesJump
         private int _scoreTotal = 0;
         public Text LabelScore;
         
-        private Coroutine _corutineChangeEnvColor;
+        private Coroutine _coroutineChangeEnvColor;
 
         private GameObject _goArriveCenterTip;
         private UIPlayAgain _uiPlayAgainUI;
@@ -110,13 +110,13 @@ namespace MiniGamesJump
         private bool _isArriveAtCenter = false;
         private void Awake()
         {
-	        _vedeoShowTimeStamp = Time.time;
+	        _videoShowTimeStamp = Time.time;
             Instance = this;
 
             _poolStage = new JumpPoolStage();
 
             _camera = TransCamera.GetComponent<Camera>();
-            _camerPosOri = _camera.transform.position;
+            _cameraPosOri = _camera.transform.position;
 
             _transPlane = GameObject.Find("Env").transform;
             _matPlane = _transPlane.Find("Plane").GetComponent<Renderer>().sharedMaterial;
@@ -140,11 +140,11 @@ namespace MiniGamesJump
             _colorScoreFrom = LabelScore.color;
 
             ExitBtn.onClick.AddListener(OnBtnBackHomeClick);
-            if (_corutineChangeEnvColor != null)
+            if (_coroutineChangeEnvColor != null)
             {
-                StopCoroutine(_corutineChangeEnvColor);
+                StopCoroutine(_coroutineChangeEnvColor);
             }
-            _corutineChangeEnvColor = StartCoroutine(ChangeEnvColor());
+            _coroutineChangeEnvColor = StartCoroutine(ChangeEnvColor());
 
             _uiPlayAgainUI = GoUIPlayAgain.GetOrAddComponent<UIPlayAgain>();
         }
@@ -185,7 +185,7 @@ namespace MiniGamesJump
             playerTrans.localPosition = Vector3.up * 5;
             Player.Init();
 
-            _camera.transform.position = _camerPosOri;
+            _camera.transform.position = _cameraPosOri;
 
             _direction = Vector3.right;
             _transPlane.position = Vector3.zero;
@@ -232,10 +232,10 @@ namespace MiniGamesJump
                 do
                 {
                     nextColorIndex = Random.Range(0, _envColor.Length);
-                } while (nextColorIndex == _currentEveColor);
+                } while (nextColorIndex == _currentEnvColor);
 
-                _currentEveColor = nextColorIndex;
-                _matPlane.DOColor(_envColor[_currentEveColor], 2f);
+                _currentEnvColor = nextColorIndex;
+                _matPlane.DOColor(_envColor[_currentEnvColor], 2f);
             }
         }
         public void SetCurrentStage()
@@ -689,10 +689,10 @@ namespace MiniGamesJump
             _uiPlayAgainUI.gameObject.SetActive(true);
             LabelTotalScore.gameObject.SetActive(false);
             //广告开关、时间控制
-			if(Time.time - this._vedeoShowTimeStamp >120f)
+			if(Time.time - this._videoShowTimeStamp >120f)
 			{
 				SDKConroller.Instance.ShowPopupAdOrVideo(false, null, null);
-				this._vedeoShowTimeStamp = Time.time;
+				this._videoShowTimeStamp = Time.time;
 			}
         }
 
