@@ -22,7 +22,7 @@ namespace MiniGamesJump
         private ParticleSystem _particleArrive;
         private GameObject _particlePiano;
         private Transform _transArriveCenter;
-        private MaterialPropertyBlock _propertyBlockArriverCenter;
+        private MaterialPropertyBlock _propertyBlockArriveCenter;
         private int _colorID;
         private Renderer _renderArriveCenterTip;
         private Vector3 _posOri;
@@ -35,11 +35,11 @@ namespace MiniGamesJump
             _posOri = transform.localPosition;
             _layerMask = LayerMask.GetMask("Default");
             _layerMask = ~_layerMask;
-            _propertyBlockArriverCenter = new MaterialPropertyBlock();
+            _propertyBlockArriveCenter = new MaterialPropertyBlock();
             _colorID = Shader.PropertyToID("_Color");
             _transArriveCenter = transform.Find("AnimArriveCenter");
             _renderArriveCenterTip = _transArriveCenter.GetComponent<Renderer>();
-            _renderArriveCenterTip.GetPropertyBlock(_propertyBlockArriverCenter);
+            _renderArriveCenterTip.GetPropertyBlock(_propertyBlockArriveCenter);
             TrailTarget = transform.Find("TrailTarget");
             _rigidBody = GetComponent<Rigidbody>();
             _rigidBody.centerOfMass = Vector3.zero;
@@ -73,7 +73,7 @@ namespace MiniGamesJump
                 _transArriveCenter.gameObject.SetActive(true);
 
                 Color color = Color.white;
-                _propertyBlockArriverCenter.SetColor("_Color", color);
+                _propertyBlockArriveCenter.SetColor("_Color", color);
 
                 if (_sequenceArriveCenter != null)
                 {
@@ -86,8 +86,8 @@ namespace MiniGamesJump
                         DOTween.ToAlpha(() => color,
                                 (newcolor) =>
                                 {
-                                    _propertyBlockArriverCenter.SetColor(_colorID, newcolor);
-                                    _renderArriveCenterTip.SetPropertyBlock(_propertyBlockArriverCenter);
+                                    _propertyBlockArriveCenter.SetColor(_colorID, newcolor);
+                                    _renderArriveCenterTip.SetPropertyBlock(_propertyBlockArriveCenter);
                                 }, 0.2f, 0.5f)
                             .SetEase(Ease.InQuad))
                     .OnComplete(() =>

@@ -6,7 +6,7 @@ namespace MiniGamesJump
     public class StageRobot : StageBase
     {
         private Transform _transMiddle;
-        private Sequence _sequenceTweeen;
+        private Sequence _sequenceTween;
 
         public StageRobot()
         {
@@ -21,9 +21,9 @@ namespace MiniGamesJump
         public override void Reset()
         {
             _hasPlayChangeMode = false;
-            if (_sequenceTweeen != null)
+            if (_sequenceTween != null)
             {
-                _sequenceTweeen.Pause();
+                _sequenceTween.Pause();
             }
 
             _transMiddle.localScale = Vector3.one;
@@ -38,16 +38,16 @@ namespace MiniGamesJump
 
             _hasPlayChangeMode = true;
 
-            if (_sequenceTweeen == null || !_sequenceTweeen.IsActive())
+            if (_sequenceTween == null || !_sequenceTween.IsActive())
             {
-                _sequenceTweeen = DOTween.Sequence().SetAutoKill(false)
+                _sequenceTween = DOTween.Sequence().SetAutoKill(false)
                     .Append(_transMiddle.DOScaleY(1.3f, 0.4f).SetEase(Ease.Linear))
                     .Insert(0, _transMiddle.DOScaleZ(1.6f, 0.4f).SetEase(Ease.Linear))
                     .SetLoops(-1, LoopType.Yoyo);
             }
 
             _transMiddle.localScale = Vector3.one;
-            _sequenceTweeen.Play();
+            _sequenceTween.Play();
 
             GameMgr.Instance.AddScore(10);
         }
