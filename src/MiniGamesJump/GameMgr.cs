@@ -627,10 +627,10 @@ namespace MiniGamesJump
         public void AddScore(Vector3 hitPoint)
         {
             hitPoint.y = 0;
-            Vector3 cer = _currentStage.transform.position;
-            cer.y = 0;
+            Vector3 center = _currentStage.transform.position;
+            center.y = 0;
 
-            float dis = Vector3.Distance(hitPoint, cer);
+            float dis = Vector3.Distance(hitPoint, center);
 
             if (dis < 0.06f)
             {

@@ -152,11 +152,11 @@ namespace MiniGamesJump
             }
 
             var localScale = transform.localScale;
-            var posEnd = localScale.y;
+            var scaleY = localScale.y;
 
-            posEnd += -0.3f * Time.deltaTime;
+            scaleY += -0.3f * Time.deltaTime;
 
-            localScale.y = Mathf.Max(posEnd, 0.5f);
+            localScale.y = Mathf.Max(scaleY, 0.5f);
             var scaleXZ = localScale.x;
             scaleXZ += 0.3f * Time.deltaTime;
             localScale.x = Mathf.Min(scaleXZ, 1.5f);
@@ -175,8 +175,8 @@ namespace MiniGamesJump
 
             float retDis;
             var animTime = 0.4f;
-            var twin1 = animTime * 0.5f;
-            var twin2 = animTime * 0.25f;
+            var halfTime = animTime * 0.5f;
+            var quarterTime = animTime * 0.25f;
             var posEnd = GameMgr.Instance.NextStagePos;
             var isxDir = GameMgr.Instance.IsXDirection;
             float parentEnd = isxDir ? _transParent.localPosition.x + elapse * Factor : _transParent.localPosition.z + elapse * Factor;
@@ -184,14 +184,14 @@ namespace MiniGamesJump
             Sequence sequence = DOTween.Sequence()
                 .Append(isxDir ? _transParent.DOLocalMoveX(parentEnd, animTime).SetEase(Ease.Linear) : _transParent.DOLocalMoveZ(parentEnd, animTime).SetEase(Ease.Linear))
                 .Insert(0, isxDir ? _transParent.DOLocalMoveZ(posEnd.z, animTime) : _transParent.DOLocalMoveX(posEnd.x, animTime))
-                .Insert(0, _transParent.DOLocalMoveY(1.45f, twin1).SetEase(Ease.OutQuad))
-                .Insert(twin1, _transParent.DOLocalMoveY(0.66f, twin1).SetEase(Ease.InQuad))
-                .Insert(0, isxDir ? _transParent.DOLocalRotate(new Vector3(0, 0, -180), twin1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear) : _transParent.DOLocalRotate(new Vector3(180, 0, 0), twin1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear))
-                .Insert(twin1, isxDir ? _transParent.DOLocalRotate(new Vector3(0, 0, -180), twin1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear) : _transParent.DOLocalRotate(new Vector3(180, 0, 0), twin1, RotateMode.LocalAxisAdd).SetEase(Ease.Linear));
+                .Insert(0, _transParent.DOLocalMoveY(1.45f, halfTime).SetEase(Ease.OutQuad))
+                .Insert(halfTime, _transParent.DOLocalMoveY(0.66f, halfTime).SetEase(Ease.InQuad))
+                .Insert(0, isxDir ? _transParent.DOLocalRotate(new Vector3(0, 0, -180), halfTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear) : _transParent.DOLocalRotate(new Vector3(180, 0, 0), halfTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear))
+                .Insert(halfTime, isxDir ? _transParent.DOLocalRotate(new Vector3(0, 0, -180), halfTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear) : _transParent.DOLocalRotate(new Vector3(180, 0, 0), halfTime, RotateMode.LocalAxisAdd).SetEase(Ease.Linear));
 
-            DOTween.Sequence().Append(transform.DOScale(new Vector3(0.8f, 1.2f, 0.8f), twin2))
-                .Append(transform.DOScale(new Vector3(1.3f, 0.85f, 1.3f), twin2))
-                .Append(transform.DOScale(Vector3.one, twin1))
+            DOTween.Sequence().Append(transform.DOScale(new Vector3(0.8f, 1.2f, 0.8f), quarterTime))
+                .Append(transform.DOScale(new Vector3(1.3f, 0.85f, 1.3f), quarterTime))
+                .Append(transform.DOScale(Vector3.one, halfTime))
                 .OnComplete(CheckStatus);
 
             return retDis;

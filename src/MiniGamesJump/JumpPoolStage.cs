@@ -96,10 +96,10 @@ namespace MiniGamesJump
             _queueStageInScene.Enqueue(stage);
             if (_queueStageInScene.Count >= 9)
             {
-                var tmp = _queueStageInScene.Dequeue();
-                tmp.gameObject.SetActive(false);
-                _dicStageUnUsed[tmp.Index].Enqueue(tmp);
-                _poolShadow.ReturnShadow(tmp.StageType, tmp.TransShadow);
+                var oldStage = _queueStageInScene.Dequeue();
+                oldStage.gameObject.SetActive(false);
+                _dicStageUnUsed[oldStage.Index].Enqueue(oldStage);
+                _poolShadow.ReturnShadow(oldStage.StageType, oldStage.TransShadow);
             }
 
             stage.transform.localScale = Vector3.one;
