@@ -412,7 +412,7 @@ namespace MiniGamesJump
         public void SpawnNextStage()
         {
             int startIndex = 0;
-            int endIndex = 33;
+            int endIndex = JumpPoolStage.STAGE_CNT;
             //20m之前
             if (_scoreTotal < 20)
             {
@@ -420,7 +420,7 @@ namespace MiniGamesJump
             }
             else
             {
-                endIndex = 33;
+                endIndex = JumpPoolStage.STAGE_CNT;
             }
             //20m之后
             if (_scoreTotal >= 20)
