@@ -151,8 +151,7 @@ namespace MiniGamesJump
 
         public void PlayMusic(AudioClip clip, float volume = 1f, bool isLoop = false)
         {
-			bool sound = SeldeNex.SoundMgr.Sound;
-			if(!sound)
+			if(!SeldeNex.SoundMgr.Sound)
 			{
 				return;
 			}
@@ -590,9 +589,7 @@ namespace MiniGamesJump
 
         private StageBase SpawnStageByRange(int fromIndex, int toIndex)
         {
-            var stage = _poolStage.SpawnStage(fromIndex, toIndex);
-            
-            return stage;
+            return _poolStage.SpawnStage(fromIndex, toIndex);
         }
 
         public void RandomDirection()
