@@ -213,7 +213,7 @@ namespace MiniGamesJump
                 .Append(playerTrans.DOLocalMoveY(0.66f, 0.4f).SetEase(Ease.InQuad))
                 .Append(playerTrans.DOLocalMoveY(1.01f, 0.15f))
                 .Append(playerTrans.DOLocalMoveY(0.66f, 0.15f).SetEase(Ease.InQuad))
-                .Append(playerTrans.DOLocalMoveY(0.81000006f, 0.1f))
+                .Append(playerTrans.DOLocalMoveY(0.66f + 0.15f, 0.1f))
                 .Append(playerTrans.DOLocalMoveY(0.66f, 0.1f).SetEase(Ease.InQuad))
                 .OnComplete(()=>{
                     _enableInput = true;
