@@ -103,9 +103,9 @@ public class RBCameraPinchZoom : MonoBehaviour
 					{
 						if(orthoPinch)
 						{
-							float tempDist = Mathf.Lerp(selectedCamera.orthographicSize, selectedCamera.orthographicSize + 0.1f * speed, 0.3f);
-							tempDist = Mathf.Min(tempDist, MAXSCALE);
-							selectedCamera.orthographicSize = tempDist;
+							float newSize = Mathf.Lerp(selectedCamera.orthographicSize, selectedCamera.orthographicSize + 0.1f * speed, 0.3f);
+							newSize = Mathf.Min(newSize, MAXSCALE);
+							selectedCamera.orthographicSize = newSize;
 						}
 						else
 							selectedCamera.fieldOfView = Mathf.Clamp(selectedCamera.fieldOfView + 1 * speed, 15, 90);
@@ -119,9 +119,9 @@ public class RBCameraPinchZoom : MonoBehaviour
 					{
 						if(orthoPinch)
 						{
-							float tempDist2 = Mathf.Lerp(selectedCamera.orthographicSize, selectedCamera.orthographicSize - 0.1f * speed, 0.3f);
-							tempDist2 = Mathf.Max(tempDist2, MINSCALE);
-							selectedCamera.orthographicSize = tempDist2;
+							float newSize = Mathf.Lerp(selectedCamera.orthographicSize, selectedCamera.orthographicSize - 0.1f * speed, 0.3f);
+							newSize = Mathf.Max(newSize, MINSCALE);
+							selectedCamera.orthographicSize = newSize;
 						}
 						else
 							selectedCamera.fieldOfView = Mathf.Clamp(selectedCamera.fieldOfView - 1 * speed, 15, 90);
@@ -149,10 +149,10 @@ public class RBCameraPinchZoom : MonoBehaviour
 			{
 				// Wheel zoom changes orthographicSize whatever orthoPinch is set to; a 0.1 wheel
 				// step at size 3 gives 1, which is raised to MINSCALE 2.
-				float temp = selectedCamera.orthographicSize - Input.GetAxis("Mouse ScrollWheel")*20;
-				temp = Mathf.Max(temp, MINSCALE);
-				temp = Mathf.Min(temp, MAXSCALE);
-				selectedCamera.orthographicSize= temp;
+				float newSize = selectedCamera.orthographicSize - Input.GetAxis("Mouse ScrollWheel")*20;
+				newSize = Mathf.Max(newSize, MINSCALE);
+				newSize = Mathf.Min(newSize, MAXSCALE);
+				selectedCamera.orthographicSize= newSize;
 			}
 		}
 	}
