@@ -71,8 +71,7 @@ namespace TalroDor.BallX
             score = Mathf.Max(score, 0);
             // Log curve: score 11 gives about 2.1, score 20 about 18.9, and from roughly 361 the
             // result is capped at 99.9.
-            float llTest = 0.28f * Mathf.Log(score) - 0.65f;
-            float overPercent = llTest * 100f;
+            float overPercent = (0.28f * Mathf.Log(score) - 0.65f) * 100f;
             overPercent = Mathf.Min(overPercent, 99.9f);
             return overPercent.ToString("0.0");
         }
