@@ -93,7 +93,7 @@ namespace MiniGames.Snake
         private E_GoType[] _currentRow;         // 当前行
         private int _blockIndex;                // 当前行数
         private int _nextAllBlockRowIndex;      // 下一行全是方块的行数
-        private const int FirstAllBloclRowIndex = 4; // 第一行全满方块的行数
+        private const int FirstAllBlockRowIndex = 4; // 第一行全满方块的行数
         private float _lastCreateLineY;         // 上一次创建行的Y坐标
         private bool _isFirstTouch = true;      // 是否是第一次触摸
 
@@ -188,7 +188,7 @@ namespace MiniGames.Snake
 
             BlockContainer.transform.position = new Vector3(_screenRect.x, (_screenRect.height + _widthBlock) * 0.5f, 0);
             _blockIndex = 0;
-            _nextAllBlockRowIndex = FirstAllBloclRowIndex;
+            _nextAllBlockRowIndex = FirstAllBlockRowIndex;
             for (int i = 0; i < _numberOfColumn; i++)
             {
                 _lastRow[i] = E_GoType.Empty;
@@ -314,7 +314,7 @@ namespace MiniGames.Snake
                     go = PoolMgr.Instance.Get(E_GoType.Block);
                     var block = go.GetComponent<Block>();
 
-                    if (_blockIndex == FirstAllBloclRowIndex)   // 游戏开始拿到分数较低
+                    if (_blockIndex == FirstAllBlockRowIndex)   // 游戏开始拿到分数较低
                     {
                         block.Num = Random.Range(1, 3);
                     }
@@ -336,14 +336,14 @@ namespace MiniGames.Snake
 
                         _currentRow[i] = E_GoType.Food;
                     }
-                    else if (canCreateWall && (_blockIndex > FirstAllBloclRowIndex) && (rand > _gaiLvFood) && (rand <= (_gaiLvBlock + _gaiLvFood)))  //生成方块
+                    else if (canCreateWall && (_blockIndex > FirstAllBlockRowIndex) && (rand > _gaiLvFood) && (rand <= (_gaiLvBlock + _gaiLvFood)))  //生成方块
                     {
                         go = PoolMgr.Instance.Get(E_GoType.Block);
                         go.GetComponent<Block>().Num = GetScore();
 
                         _currentRow[i] = E_GoType.Block;
                     }
-                    else if ((i != 0) && (_blockIndex > FirstAllBloclRowIndex) && (_currentRow[i - 1] != E_GoType.Block) && rand > (_gaiLvBlock + _gaiLvFood) && (rand <= (_gaiLvBlock + _gaiLvFood + _gaiLvWall)))     // 生成墙壁
+                    else if ((i != 0) && (_blockIndex > FirstAllBlockRowIndex) && (_currentRow[i - 1] != E_GoType.Block) && rand > (_gaiLvBlock + _gaiLvFood) && (rand <= (_gaiLvBlock + _gaiLvFood + _gaiLvWall)))     // 生成墙壁
                     {
                         go = PoolMgr.Instance.Get(E_GoType.Wall);
 
