@@ -76,7 +76,7 @@ namespace MiniGamesStar
             }
         }
 
-        Transform cacnedStarRootTrans
+        Transform CachedStarRootTrans
         {
             get
             {
@@ -198,7 +198,7 @@ namespace MiniGamesStar
                             if (ArrStarsType[row] != -1)
                             {
                                 starItem = ModuleStar.Instance.GetStarItem((E_StarType)ArrStarsType[row]);
-                                starItem.transform.SetParent(cacnedStarRootTrans);
+                                starItem.transform.SetParent(CachedStarRootTrans);
                                 starItem.Point = point;
                                 ListStars.Add(starItem);
                                 _dicStars.Add(starItem.Point, starItem);
@@ -297,7 +297,7 @@ namespace MiniGamesStar
         /// <param name="show"></param>
         public void ShowOrHideStar(bool show)
         {
-            cacnedStarRootTrans.gameObject.SetActive(show);
+            CachedStarRootTrans.gameObject.SetActive(show);
         }
         /// <summary>
         /// 重置数据，开始游戏
@@ -621,7 +621,7 @@ namespace MiniGamesStar
                 {
                     E_StarType starType = (E_StarType)UnityEngine.Random.Range(0, 5);
                     StarItem starItem = ModuleStar.Instance.GetStarItem(starType);
-                    starItem.transform.SetParent(cacnedStarRootTrans);
+                    starItem.transform.SetParent(CachedStarRootTrans);
                     starItem.Point = i * 10000 + j;
                     ListStars.Add(starItem);
                     _dicStars.Add(starItem.Point, starItem);
@@ -889,7 +889,7 @@ namespace MiniGamesStar
             int leftCnt = ListStars.Count;
             int score = ModuleStar.Instance.BonusScoreWithRetain(0);           
             UIGame.Instance.ShowBonusTip(leftCnt,score, false);
-            var goRoot = cacnedStarRootTrans.gameObject;
+            var goRoot = CachedStarRootTrans.gameObject;
             for(int i = 0; i < 5; i++)
             {
                 goRoot.SetActive(i % 2 == 0 ? false : true);
