@@ -659,14 +659,14 @@ namespace MiniGamesStar
         public void GetFriends(StarItem cat, List<StarItem> listFriends)
         {
             //上下左右的相同元素
-            List<StarItem> onNileResults = FindOneLength(cat);
-            for (int i = 0; i < onNileResults.Count; i++)
+            List<StarItem> neighbours = FindOneLength(cat);
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                if (cat.ItemType == onNileResults[i].ItemType && listFriends.Contains(onNileResults[i]) == false)
+                if (cat.ItemType == neighbours[i].ItemType && listFriends.Contains(neighbours[i]) == false)
                 {
-                    listFriends.Add(onNileResults[i]);
+                    listFriends.Add(neighbours[i]);
                     //递归调用
-                    GetFriends(onNileResults[i], listFriends);
+                    GetFriends(neighbours[i], listFriends);
                 }
             }
         }
