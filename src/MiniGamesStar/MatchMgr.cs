@@ -629,12 +629,12 @@ namespace MiniGamesStar
             }
             //起始坐标修复
             float waitTimeMax = 0;
-            for (int y = 0; y < 10; y++)
+            for (int x = 0; x < 10; x++)
             {
                 float waitTime = 0;
-                for (int x = 0; x < 10; x++)
+                for (int y = 0; y < 10; y++)
                 {
-                    float w = _dicStars[y * 10000 + x].Drop(waitTime);
+                    float w = _dicStars[x * 10000 + y].Drop(waitTime);
                     waitTime += w;
                 }
                 if (waitTimeMax < waitTime)
@@ -751,7 +751,7 @@ namespace MiniGamesStar
             }
 
             //删除
-            List<int> removeYCnt = new List<int>();
+            List<int> removedXs = new List<int>();
             for (int i = 0; i < Friends.Count; i++)
             {
                 StarItem item = Friends[i];
@@ -759,17 +759,17 @@ namespace MiniGamesStar
                 int point = item.Point;
                 _dicStars[point] = null;
                 item.Remove();
-                int y = item.Point / 10000;
-                if (!removeYCnt.Contains(y))
+                int x = item.Point / 10000;
+                if (!removedXs.Contains(x))
                 {
-                    removeYCnt.Add(y);
+                    removedXs.Add(x);
                 }
             }
             //修复位置
             float maxTime = 0;
-            for (int i = 0; i < removeYCnt.Count; i++)
+            for (int i = 0; i < removedXs.Count; i++)
             {
-                maxTime = Mathf.Max(maxTime, RepairRow(removeYCnt[i]));
+                maxTime = Mathf.Max(maxTime, RepairRow(removedXs[i]));
             }
 
             _mySequence = DOTween.Sequence();
