@@ -187,17 +187,17 @@ namespace MiniGamesStar
                     ArrStarsType = _saveFile.ArrStarsType;
                    
                     StarItem starItem = null;
-                    int row = 0;
+                    int cell = 0;
                     int point = 0;
                     for (int i = 0; i < 10; i++)
                     {
                         for (int j = 0; j < 10; j++)
                         {
-                            row = (i * 10 + j);
+                            cell = (i * 10 + j);
                             point = i * 10000 + j;
-                            if (ArrStarsType[row] != -1)
+                            if (ArrStarsType[cell] != -1)
                             {
-                                starItem = ModuleStar.Instance.GetStarItem((E_StarType)ArrStarsType[row]);
+                                starItem = ModuleStar.Instance.GetStarItem((E_StarType)ArrStarsType[cell]);
                                 starItem.transform.SetParent(CachedStarRootTrans);
                                 starItem.Point = point;
                                 ListStars.Add(starItem);
