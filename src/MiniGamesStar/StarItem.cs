@@ -92,13 +92,13 @@ namespace MiniGamesStar
         }
 
 
-        float t = 0.05f;
+        float _moveTimePerCell = 0.05f;
         public float RunY(int p)
         {
             int tx = p / 10000;
             int ty = p % 10000;
 
-            float tTime = Mathf.Abs(ty - this._pointY) * t;
+            float tTime = Mathf.Abs(ty - this._pointY) * _moveTimePerCell;
 
             var tPos = GetPosition(tx, ty);
             var tOutPos = (this._pointY + 1) * _width;
@@ -128,7 +128,7 @@ namespace MiniGamesStar
             int tx = p / 10000;
             int ty = p % 10000;
 
-            float tTime = Mathf.Abs(tx - _pointX) * t;
+            float tTime = Mathf.Abs(tx - _pointX) * _moveTimePerCell;
 
             var tPos = GetPosition(tx, ty);
 
