@@ -50,8 +50,8 @@ namespace MiniGamesStar
 
             ModuleStar.Instance.ItemResFolder = "Star";
 
-            var matchMgr = GameObject.Find("MatchLayer");
-            matchMgr.AddComponent<MatchMgr>();
+            var matchLayer = GameObject.Find("MatchLayer");
+            matchLayer.AddComponent<MatchMgr>();
             SingletonMono<MatchMgr>.Instance.LoadFromFile();
 
             UIMgr.Instance.ShowUI(E_UIType.Star_Main);
