@@ -34,7 +34,7 @@ namespace MiniGamesStar
         private Transition _animJumpBonus;
 
         private GTextField _labelLevelShow;
-        private GTextField _labelTargerSocreShow;
+        private GTextField _labelTargetScoreShow;
         private Transition _animLevelShow;
         private Transition _animTargetScoreShine;
         private Tweener _tweenScore;
@@ -103,8 +103,8 @@ namespace MiniGamesStar
 
             _labelLevelShow = contentPane.GetChild("LabeLevelShow").asTextField;
             _labelLevelShow.visible = false;
-            _labelTargerSocreShow = contentPane.GetChild("LabeTargerScoreShow").asTextField;
-            _labelTargerSocreShow.visible = false;
+            _labelTargetScoreShow = contentPane.GetChild("LabeTargerScoreShow").asTextField;
+            _labelTargetScoreShow.visible = false;
             _animLevelShow = contentPane.GetTransition("Anim_LevelShow");
             
             
@@ -350,16 +350,16 @@ namespace MiniGamesStar
         {
             _passLevelTip.visible = false;
             _labelLevelShow.visible = true;
-            _labelTargerSocreShow.visible = true;
+            _labelTargetScoreShow.visible = true;
             _labelLevelShow.text = string.Format(LocalizationManager.GetTranslation("消灭星星/关卡: {0}"), ModuleStar.Instance.Level);
-            _labelTargerSocreShow.text = string.Format(LocalizationManager.GetTranslation("消灭星星/目标分数 {0}"), ModuleStar.Instance.TargetScore);
+            _labelTargetScoreShow.text = string.Format(LocalizationManager.GetTranslation("消灭星星/目标分数 {0}"), ModuleStar.Instance.TargetScore);
             _labelLevel.text = string.Format(LocalizationManager.GetTranslation("消灭星星/关卡: {0}"), ModuleStar.Instance.Level);
             _labelTargetScore.text = string.Format(LocalizationManager.GetTranslation("消灭星星/目标: {0}"), ModuleStar.Instance.TargetScore);
             _animTargetScoreShine.Play();
             _animLevelShow.Play(() =>
             {
                 _labelLevelShow.visible = false;
-                _labelTargerSocreShow.visible = false;
+                _labelTargetScoreShow.visible = false;
                 MatchMgr.Instance.CreateNewStar();
             });
         }
