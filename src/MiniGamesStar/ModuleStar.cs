@@ -195,7 +195,7 @@ namespace MiniGamesStar
         /// <summary>
         /// 设置最高分数
         /// </summary>
-        public void SetHighSocre(ObscuredUInt highScore)
+        public void SetHighScore(ObscuredUInt highScore)
         {
             HighScore = highScore;
             ObscuredPrefs.SetUInt("HighScore", highScore);
@@ -208,7 +208,7 @@ namespace MiniGamesStar
             Score = score;
             ObscuredPrefs.SetUInt("Score", score);
             if (score > HighScore)
-                SetHighSocre(score);
+                SetHighScore(score);
             if (ShowLevelPass && Score >= TargetScore && !HasShowPassLevel)
             {
                 if (UIGame.Instance != null)
