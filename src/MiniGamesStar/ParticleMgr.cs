@@ -29,7 +29,7 @@ namespace MiniGamesStar
             obj.transform.position = pos;
             obj.gameObject.SetActive(true);
             obj.GetComponent<ParticleSystem>().Play();
-            DOTween.Sequence().AppendInterval(1f).AppendCallback(() => ReturenObj(obj, type));
+            DOTween.Sequence().AppendInterval(1f).AppendCallback(() => ReturnObj(obj, type));
         }
 
         private GameObject GetObjByType(E_StarType type)
@@ -54,7 +54,7 @@ namespace MiniGamesStar
             return obj;
         }
 
-        private void ReturenObj(GameObject obj, E_StarType type)
+        private void ReturnObj(GameObject obj, E_StarType type)
         {
             Queue<GameObject> pool = null;
             if (!_dicPools.TryGetValue(type, out pool))
