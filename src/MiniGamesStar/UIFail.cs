@@ -99,10 +99,10 @@ namespace MiniGamesStar
         {
             SDKManager.Instance.ShowInterstitial();
             OnFinishWatchTV();
-            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinisWatchTV);
+            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinishWatchTV);
         }
 
-        void OnNotFinisWatchTV()
+        void OnNotFinishWatchTV()
         {
             _btnWatchTv.touchable = false;
             _btnWatchTv.grayed = true;

@@ -69,9 +69,9 @@ namespace MiniGamesStar
         {
             SDKManager.Instance.ShowInterstitial();
             OnFinishWatchTV();
-            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinisWatchTV);
+            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinishWatchTV);
         }
-        private void OnNotFinisWatchTV()
+        private void OnNotFinishWatchTV()
         {
             _btnWatchTv.touchable = false;
             _btnWatchTv.grayed = true;

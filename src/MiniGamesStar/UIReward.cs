@@ -72,7 +72,7 @@ namespace MiniGamesStar
         {
             SDKManager.Instance.ShowInterstitial();
             OnFinishWatchTV();
-            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinisWatchTV);
+            SDKConroller.Instance.ShowPopupAdOrVideo(true, OnFinishWatchTV, OnNotFinishWatchTV);
         }
 
         private void OnFinishWatchTV()
@@ -82,7 +82,7 @@ namespace MiniGamesStar
             CloseWin();
         }
 
-        private void OnNotFinisWatchTV()
+        private void OnNotFinishWatchTV()
         {
             _btnWatchTv.touchable = false;
             _btnWatchTv.grayed = true;
