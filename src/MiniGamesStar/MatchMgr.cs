@@ -940,7 +940,7 @@ namespace MiniGamesStar
                 }
                 else
                 {
-                    NextLeveL();
+                    NextLevel();
                 }               
             }
             else
@@ -951,7 +951,7 @@ namespace MiniGamesStar
 
 
 
-        public void NextLeveL()
+        public void NextLevel()
         {
             SDKConroller.Instance.RecordEventCnt(DefineSdkEvent.PassLevel_PopStar);
             ModuleStar.Instance.LevelBeginScore = ModuleStar.Instance.Score;

@@ -96,7 +96,7 @@ namespace MiniGamesStar
         {
             HideAnim(() =>
             {
-                MatchMgr.Instance.NextLeveL();
+                MatchMgr.Instance.NextLevel();
             });
         }
 
