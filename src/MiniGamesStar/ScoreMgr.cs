@@ -72,7 +72,7 @@ namespace MiniGamesStar
             color.a = 0f;
             text.color = color;
             float moveY = text.transform.position.y + 216f;
-            var seq = DOTween.Sequence().AppendInterval(0.3f)
+            DOTween.Sequence().AppendInterval(0.3f)
                 .Append(text.transform.DOScale(1.3f, 1f))
                 .Insert(0f, text.transform.DOMoveY(moveY, 1f))
                 .Insert(0f, DOTween.ToAlpha(() => color, x => text.color = x, 1f, 1f).SetLoops(2, LoopType.Yoyo))
