@@ -34,12 +34,12 @@ namespace MiniGamesStar
         {
             isSelected = false;
             var tMatchMgr = MatchMgr.Instance;
-            List<StarItem> _selected = tMatchMgr.Friends;
-            if (_selected.Count > 0)
+            List<StarItem> selected = tMatchMgr.Friends;
+            if (selected.Count > 0)
             {
-                for (int j = 0; j < _selected.Count; j++)
+                for (int j = 0; j < selected.Count; j++)
                 {
-                    _selected[j].ClearSelectState();
+                    selected[j].ClearSelectState();
                 }
                 tMatchMgr.Friends.Clear();
             }
