@@ -72,8 +72,8 @@ namespace MiniGamesStar
             btnChangeColor.onClick.Add(OnBtnChangeColorClick);
             _animChangeColor = contentPane.GetTransition("AnimChangeColor");
             _animHammer = contentPane.GetTransition("AnimHammer");
-            GComponent coinTextField = contentPane.GetChild("ComStarNum").asCom;
-            _labelCoin = coinTextField.GetChild("LabelStarNum").asTextField;
+            GComponent coinCom = contentPane.GetChild("ComStarNum").asCom;
+            _labelCoin = coinCom.GetChild("LabelStarNum").asTextField;
             _labelScore = contentPane.GetChild("LabelScore").asTextField;
             _labelChangeColorTip = contentPane.GetChild("LabelChangeColorTip").asTextField;
             _labelChangeColorTip.visible = false;

@@ -45,8 +45,8 @@ namespace MiniGamesStar
             contentPane.GetChild("BtnStartFirst").onClick.Add(OnBtnStartNewGameClick);
             contentPane.GetChild("BtnContinue").onClick.Add(OnBtnContinueGameClick);
             _labelHighScore = contentPane.GetChild("LabelHighScore").asTextField;
-            GComponent coinTextField = contentPane.GetChild("ComStarNum").asCom;
-            _labelCoin = coinTextField.GetChild("LabelStarNum").asTextField;
+            GComponent coinCom = contentPane.GetChild("ComStarNum").asCom;
+            _labelCoin = coinCom.GetChild("LabelStarNum").asTextField;
             _animNewGameBtn = contentPane.GetTransition("AnimBtnStartGame");
             contentPane.GetChild("BtnHome").onClick.Add(OnBtnBackHomeClick);
             GButton btnSound = contentPane.GetChild("BtnSound").asButton;
