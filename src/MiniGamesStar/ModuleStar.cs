@@ -262,23 +262,23 @@ namespace MiniGamesStar
                 _listSpriteDefault.Clear();
             }
 
-            var cat1ArrSprite = Resources.LoadAll<Sprite>("Star/Sprites/AtlasItem");
+            var sprites = Resources.LoadAll<Sprite>("Star/Sprites/AtlasItem");
             var types = Enum.GetValues(typeof(E_StarType));
             string typeStar = string.Empty;
-            string typeStr = string.Empty;
+            string spriteName = string.Empty;
             for (int k = 0; k < types.Length; k++)
             {
                 typeStar = types.GetValue(k).ToString();
-                for (int j = 0; j < cat1ArrSprite.Length; j++)
+                for (int j = 0; j < sprites.Length; j++)
                 {
-                    typeStr = cat1ArrSprite[j].name;
-                    if (typeStr == typeStar)
+                    spriteName = sprites[j].name;
+                    if (spriteName == typeStar)
                     {
-                        _listSpriteDefault.Add(cat1ArrSprite[j]);
+                        _listSpriteDefault.Add(sprites[j]);
                     }
-                    if (typeStr == "block_select")
+                    if (spriteName == "block_select")
                     {
-                        _spriteSelectedBorder = cat1ArrSprite[j];
+                        _spriteSelectedBorder = sprites[j];
                     }
                 }
             }
