@@ -100,9 +100,9 @@ namespace MiniGamesStar
             _changeColor.Init();
             go.SetActive(false);
 
-            var go2 = transform.Find("StarRoot/Hammer").gameObject;
-            _hammer = go2.AddComponent<Hammer>();
-            go2.SetActive(false);
+            var goHammer = transform.Find("StarRoot/Hammer").gameObject;
+            _hammer = goHammer.AddComponent<Hammer>();
+            goHammer.SetActive(false);
         }
 
         protected override void OnClear()
