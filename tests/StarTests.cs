@@ -381,7 +381,7 @@ namespace Games.Tests
             Assert.Equal("画笔数量不足", Text("Tip/LabelTip"));
             App.Click("Star_Game/BtnShuffle");
             Assert.Equal("道具数量不足", Text("Tip/LabelTip"));
-            Assert.False(MatchMgr.Instance.IsUseCnt);
+            Assert.False(MatchMgr.Instance.IsUsingItem);
         }
 
         [Fact]

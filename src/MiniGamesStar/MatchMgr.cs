@@ -283,7 +283,7 @@ namespace MiniGamesStar
         /// <summary>
         /// 是否在使用道具
         /// </summary>
-        public bool IsUseCnt
+        public bool IsUsingItem
         {
             get
             {

@@ -137,7 +137,7 @@ namespace MiniGamesStar
 
         private void OnBtnSettingClick()
         {
-            if (MatchMgr.IsGameOver || MatchMgr.IsPauseMatch || MatchMgr.Instance.IsUseCnt)
+            if (MatchMgr.IsGameOver || MatchMgr.IsPauseMatch || MatchMgr.Instance.IsUsingItem)
             {
                 return;
             }
