@@ -91,7 +91,7 @@ namespace MiniGamesStar
                 .AppendCallback(() => { text.gameObject.SetActive(false); _pools.Enqueue(text); });
             //直接调用避免中断
             DOTween.Sequence().AppendInterval(timeOffset).AppendCallback(() => 
-                                                            SeldeNex.SoundMgr.PlaySoundByID(2002));
+                                                            SeldeNex.SoundMgr.PlaySoundByID(SoundDefine.Star_PopStar));
             return timeOffset + 1f;
         }
     }
